@@ -1,0 +1,529 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using admin.elravel.gov.vn.Models;
+using admin.elravel.gov.vn.Objects;
+
+namespace admin.elravel.gov.vn.Controllers
+{
+    
+
+    public class QuanLyDanhMucController : BaseControllers
+    {
+        public ActionResult Index()
+        {
+            List<CATEGORy> categories = db.CATEGORIES.OrderBy(p => p.ID).ToList();
+ 
+            return View(categories);
+        }
+
+        // ChangeCategores
+        public ActionResult ChangeCategores(int? cat_id)
+        {
+         
+            ViewBag.Menucat = db.CONFIG_MENU.OrderBy(p => p.ID).ToList();
+            ViewBag.CatLv1 = db.CATEGORIES.Where(p => p.CAT_LVL1 == 0).ToList();
+            
+            if (cat_id != null)
+            {
+                CATEGORy category = db.CATEGORIES.Where(p => p.ID == cat_id).FirstOrDefault();
+                return View(category);
+            }
+            CATEGORy category1 = new CATEGORy();
+            return View(category1);
+        }
+
+        // SaveCategory
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult SaveCategory([Bind(Include = @"ID, MENU_ID ,CAT_NUMBER ,CAT_NAME ,CAT_TYPE ,DESCRTIPTION  ,CAT_LVL1 ,URL_TITLE ,ICON_CSS ,STATUS_ID ,STT ,DISPLAY_HOME")] ModelCategory mcat)
+        {
+            CATEGORy category = new CATEGORy();
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    using (var contextAP = db.Database.BeginTransaction())
+                    {
+                        if (mcat.ID == 0)
+                        {
+                            category.MENU_ID = mcat.MENU_ID;
+                            category.CAT_NUMBER = mcat.CAT_NUMBER;
+                            category.CAT_NAME = mcat.CAT_NAME;
+                            category.CAT_TYPE = mcat.CAT_TYPE;
+                            category.DESCRTIPTION = mcat.DESCRTIPTION;
+                            category.CAT_LVL1 = mcat.CAT_LVL1;
+                            category.URL_TITLE = mcat.URL_TITLE;
+                            category.ICON_CSS =  mcat.ICON_CSS;
+                            if (mcat.STATUS_ID == true)
+                            {
+                                category.STATUS_ID = 1;
+                            }
+                            else
+                            {
+                                category.STATUS_ID = 0;
+                            }
+                            category.STT = int.Parse(mcat.CAT_NUMBER);
+                            if (mcat.DISPLAY_HOME == true)
+                            {
+                                category.DISPLAY_HOME = 1;
+                            }
+                            else
+                            {
+                                category.DISPLAY_HOME = 0;
+                            }
+                            db.CATEGORIES.Add(category);
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        else
+                        {
+                            CATEGORy categoryModelDel = db.CATEGORIES.Find(mcat.ID);
+                            categoryModelDel.MENU_ID = mcat.MENU_ID;
+                            categoryModelDel.CAT_NUMBER = mcat.CAT_NUMBER;
+                            categoryModelDel.CAT_NAME = mcat.CAT_NAME;
+                            categoryModelDel.CAT_TYPE = mcat.CAT_TYPE;
+                            categoryModelDel.DESCRTIPTION = mcat.DESCRTIPTION;
+                            categoryModelDel.CAT_LVL1 = mcat.CAT_LVL1;
+                            categoryModelDel.URL_TITLE = mcat.URL_TITLE;
+                            categoryModelDel.ICON_CSS = mcat.ICON_CSS;
+                            if (mcat.STATUS_ID == true)
+                            {
+                                categoryModelDel.STATUS_ID = 1;
+                            }
+                            else
+                            {
+                                categoryModelDel.STATUS_ID =  0;
+                            }
+                            categoryModelDel.STT = int.Parse(mcat.CAT_NUMBER);
+                            if (mcat.DISPLAY_HOME == true)
+                            {
+                                categoryModelDel.DISPLAY_HOME = 1;
+                            }
+                            else
+                            {
+                                categoryModelDel.DISPLAY_HOME = 0;
+                            }
+
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        TempData["msg"] = "ok";
+                        return Redirect("/QuanLyDanhMuc/Index");
+                    }
+                }
+                else
+                {
+                    TempData["msg"] = "err";
+                    return Redirect("/QuanLyDanhMuc/ChangeCategores");
+                }
+            }
+            catch
+            {
+                TempData["msg"] = "err";
+                return Redirect("/QuanLyDanhMuc/ChangeCategores");
+            }
+        }
+
+        // UpstatusCat
+        public ActionResult UpstatusCat(int? cat_id)
+        {
+            using (var contextAP = db.Database.BeginTransaction())
+            {
+                if (cat_id != 0 && cat_id != null)
+                {
+                  CATEGORy catModel= db.CATEGORIES.Find(cat_id);
+                    if (catModel.STATUS_ID == 1)
+                    {
+                        catModel.STATUS_ID = 0;
+                    }
+                    else
+                    {
+                        catModel.STATUS_ID = 1;
+                    }
+                    db.SaveChanges();
+                    contextAP.Commit();
+                }
+                TempData["msg"] = "ok";
+                return Redirect("/QuanLyDanhMuc/Index");
+            }
+        }
+
+
+        // Menu
+        public ActionResult Menu()
+        {
+            List<CONFIG_MENU> configMenus = db.CONFIG_MENU.OrderBy(p => p.ID).ToList();
+            return View(configMenus);
+        }
+
+        // Changemenu
+        public ActionResult Changemenu(int? mnu_id)
+        {
+            
+            ViewBag.MenuCha = db.CONFIG_MENU.Where(p => p.PARENT_ID == 0).OrderBy(p => p.ID).ToList();
+            ViewBag.DispType = db.STATUS.Where(p => p.CODE == 1).OrderBy(p => p.ID).ToList();
+
+            if (mnu_id != null)
+            {
+                CONFIG_MENU menu = db.CONFIG_MENU.Where(p => p.ID == mnu_id).FirstOrDefault();
+                return View(menu);
+            }
+            CONFIG_MENU menu1 = new CONFIG_MENU();
+            return View(menu1);
+        }
+
+        // SaveMenu
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult SaveMenu([Bind(Include = @"ID, PARENT_ID ,MENU_NAME ,ICON_CSS ,URL ,STATUS_ID ,STT ,DISPLAY_FOOTER")] ModelConfig_Menu mmenu)
+        {
+            CONFIG_MENU menu = new CONFIG_MENU();
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    using (var contextAP = db.Database.BeginTransaction())
+                    {
+                        if (mmenu.ID == 0)
+                        {
+                            menu.PARENT_ID = mmenu.PARENT_ID;
+                            menu.MENU_NAME = mmenu.MENU_NAME;
+                            menu.ICON_CSS = mmenu.ICON_CSS;
+                            menu.URL = mmenu.URL;
+                            menu.STATUS_ID = mmenu.STATUS_ID;
+                            menu.STT = mmenu.STT;
+                            if (mmenu.DISPLAY_FOOTER == true)
+                            {
+                                menu.DISPLAY_FOOTER = 1;
+                            }
+                            else
+                            {
+                                menu.DISPLAY_FOOTER = 0;
+                            }
+                            db.CONFIG_MENU.Add(menu);
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        else
+                        {
+                            CONFIG_MENU menuModelDel = db.CONFIG_MENU.Find(mmenu.ID);
+                            menuModelDel.PARENT_ID = mmenu.PARENT_ID;
+                            menuModelDel.MENU_NAME = mmenu.MENU_NAME;
+                            menuModelDel.ICON_CSS = mmenu.ICON_CSS;
+                            menuModelDel.URL = mmenu.URL;
+                            menuModelDel.STATUS_ID = mmenu.STATUS_ID;
+                            menuModelDel.STT = mmenu.STT;
+                            if (mmenu.DISPLAY_FOOTER == true)
+                            {
+                                menuModelDel.DISPLAY_FOOTER = 1;
+                            }
+                            else
+                            {
+                                menuModelDel.DISPLAY_FOOTER = 0;
+                            }
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        TempData["msg"] = "ok";
+                        return Redirect("/QuanLyDanhmuc/Menu");
+                    }
+                }
+                else
+                {
+                    TempData["msg"] = "err";
+                    return Redirect("/QuanLyDanhmuc/Changemenu");
+                }
+            }
+            catch
+            {
+                TempData["msg"] = "err";
+                return Redirect("/QuanLyDanhmuc/Menu");
+            }
+        }
+
+
+        // UpstatusMenu
+        public ActionResult UpstatusMenu(int? mnu_id)
+        {
+            using (var contextAP = db.Database.BeginTransaction())
+            {
+                if (mnu_id != 0 && mnu_id != null)
+                {
+                    CONFIG_MENU menuModel = db.CONFIG_MENU.Find(mnu_id);
+                    if (menuModel.STATUS_ID == 11)
+                    {
+                        menuModel.STATUS_ID = 1;
+                    }
+                    else
+                    {
+                        menuModel.STATUS_ID = 11;
+                    }
+                    db.SaveChanges();
+                    contextAP.Commit();
+                }
+            }
+            TempData["msg"] = "ok";
+            return Redirect("/QuanLyDanhmuc/Menu");
+        }
+
+        // Capxetxu
+        public ActionResult Capxetxu()
+        {
+            List<LEVEL_TRIAL> levels = db.LEVEL_TRIAL.OrderBy(p => p.ID).ToList();
+            return View(levels);
+        }
+
+        // Changecapxetxu
+        public ActionResult Changecapxetxu(int? cxx_id)
+        {
+            if(cxx_id != null)
+            {
+                LEVEL_TRIAL level = db.LEVEL_TRIAL.Where(p => p.ID == cxx_id).FirstOrDefault();
+                return View(level);
+            }
+            LEVEL_TRIAL level1 = new LEVEL_TRIAL();
+            return View(level1);
+        }
+
+        // SaveCapxetxu
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult SaveCapxetxu([Bind(Include = @"ID, NAME_LEVEL")] ModeLever_Trail mlvTrail)
+        {
+            LEVEL_TRIAL level = new LEVEL_TRIAL();
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    using (var contextAP = db.Database.BeginTransaction())
+                    {
+                        if (mlvTrail.ID == 0)
+                        {
+                            level.NAME_LEVEL = mlvTrail.NAME_LEVEL;
+                            db.LEVEL_TRIAL.Add(level);
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        else
+                        {
+                            LEVEL_TRIAL levelModelDel = db.LEVEL_TRIAL.Find(mlvTrail.ID);
+                            levelModelDel.NAME_LEVEL = mlvTrail.NAME_LEVEL;
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        TempData["msg"] = "ok";
+                        return Redirect("/QuanLyDanhmuc/Capxetxu");
+                    }
+                }
+                else
+                {
+                    TempData["msg"] = "err";
+                    return Redirect("/QuanLyDanhmuc/Changecapxetxu");
+                }
+            }
+            catch
+            {
+                TempData["msg"] = "err";
+                return Redirect("/QuanLyDanhmuc/Capxetxu");
+            }
+        }
+
+        // Loaitailieu
+        public ActionResult Loaitailieu()
+        {
+            List<DOCUMENT_TYPE>document_TYPEs = db.DOCUMENT_TYPE.OrderBy(p => p.ID).ToList();
+            return View(document_TYPEs);
+        }
+
+        // Changeloaitailieu
+        public ActionResult Changeloaitailieu(int? doctype_id)
+        {
+            if(doctype_id != null)
+            {
+                DOCUMENT_TYPE document_Type = db.DOCUMENT_TYPE.Find(doctype_id);
+                return View(document_Type);
+            }
+            DOCUMENT_TYPE document_Type1 = new DOCUMENT_TYPE();
+            return View(document_Type1);
+        }
+
+        // SaveLoaitailieu
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult SaveLoaitailieu([Bind(Include = @"ID, NAME")] ModelDocument_Type mDcmtp)
+        {
+            DOCUMENT_TYPE document_Type = new DOCUMENT_TYPE();
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    using (var contextAP = db.Database.BeginTransaction())
+                    {
+                        if (mDcmtp.ID == 0)
+                        {
+                            document_Type.NAME = mDcmtp.NAME;
+                            db.DOCUMENT_TYPE.Add(document_Type);
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        else
+                        {
+                            DOCUMENT_TYPE document_TypeDel = db.DOCUMENT_TYPE.Find(mDcmtp.ID);
+                            document_TypeDel.NAME = mDcmtp.NAME;
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        TempData["msg"] = "ok";
+                        return Redirect("/QuanLyDanhmuc/Loaitailieu");
+                    }
+                }
+                else
+                {
+                    TempData["msg"] = "err";
+                    return Redirect("/QuanLyDanhmuc/Changeloaitailieu");
+                }
+            }
+            catch
+            {
+                TempData["msg"] = "err";
+                return Redirect("/QuanLyDanhmuc/Loaitailieu");
+            }
+        }
+
+        // Donvi
+        public ActionResult Donvi()
+        {
+            List<DEPENDENT_UNITS> dEPENDENT_UNITs = db.DEPENDENT_UNITS.OrderBy(p => p.ID).ToList();
+            return View(dEPENDENT_UNITs);
+        }
+
+        // Changedonvi
+        public ActionResult Changedonvi(int? dv_id)
+        {
+            if(dv_id != null)
+            {
+                DEPENDENT_UNITS dEPENDENT_UNITS = db.DEPENDENT_UNITS.Where(p => p.ID == dv_id).FirstOrDefault();
+                return View(dEPENDENT_UNITS);
+            }
+            DEPENDENT_UNITS dEPENDENT_UNITS1 = new DEPENDENT_UNITS();
+            return View(dEPENDENT_UNITS1);
+        }
+
+        // SaveDonvi
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult SaveDonvi([Bind(Include = @"ID, NAME, DISTRICT")] ModelDonvi mDv)
+        {
+            DEPENDENT_UNITS dEPENDENT_UNITS = new DEPENDENT_UNITS();
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    using (var contextAP = db.Database.BeginTransaction())
+                    {
+                        if (mDv.ID == 0)
+                        {
+                            dEPENDENT_UNITS.NAME = mDv.NAME;
+                            dEPENDENT_UNITS.DISTRICT = mDv.DISTRICT;
+                            db.DEPENDENT_UNITS.Add(dEPENDENT_UNITS);
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        else
+                        {
+                            DEPENDENT_UNITS dEPENDENT_UNITSDel = db.DEPENDENT_UNITS.Find(mDv.ID);
+                            dEPENDENT_UNITSDel.NAME = mDv.NAME;
+                            dEPENDENT_UNITSDel.DISTRICT = mDv.DISTRICT;
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        TempData["msg"] = "ok";
+                        return Redirect("/QuanLyDanhmuc/Donvi");
+                    }
+                }
+                else
+                {
+                    TempData["msg"] = "err";
+                    return Redirect("/QuanLyDanhmuc/Changedonvi");
+                }
+            }
+            catch
+            {
+                TempData["msg"] = "err";
+                return Redirect("/QuanLyDanhmuc/Donvi");
+            }
+        }
+
+        //Loai cau hoi
+        public ActionResult Loaicauhoi()
+        {
+            List<ANSWER_TYPE> answer_TYPEs = db.ANSWER_TYPE.OrderBy(p => p.ID).ToList();
+            return View(answer_TYPEs);
+        }
+
+        // Changeloaicauhoi
+        public ActionResult Changeloaicauhoi(int? lch_id)
+        {
+            if (lch_id != null)
+            {
+                ANSWER_TYPE answer_Type = db.ANSWER_TYPE.Where(p => p.ID == lch_id).FirstOrDefault();
+                return View(answer_Type);
+            }
+            ANSWER_TYPE answer_Type1 = new ANSWER_TYPE();
+            return View(answer_Type1);
+        }
+
+        // SaveLoaicauhoi
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult SaveLoaicauhoi([Bind(Include = @"ID, NAME, DESCRIPTION")] ModelLoaicauhoi mLch)
+        {
+            ANSWER_TYPE answer_Type = new ANSWER_TYPE();
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    using (var contextAP = db.Database.BeginTransaction())
+                    {
+                        if (mLch.ID == 0)
+                        {
+                            answer_Type.NAME = mLch.NAME;
+                            answer_Type.DESCRIPTION = mLch.DESCRIPTION;
+                            db.ANSWER_TYPE.Add(answer_Type);
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        else
+                        {
+                            ANSWER_TYPE loaicauMod = db.ANSWER_TYPE.Find(mLch.ID);
+                            loaicauMod.NAME = mLch.NAME;
+                            loaicauMod.DESCRIPTION = mLch.DESCRIPTION;
+                            db.SaveChanges();
+                            contextAP.Commit();
+                        }
+                        TempData["msg"] = "ok";
+                        return Redirect("/QuanLyDanhmuc/Loaicauhoi");
+                    }
+                }
+                else
+                {
+                    TempData["msg"] = "err";
+                    return Redirect("/QuanLyDanhmuc/Changeloaicauhoi");
+                }
+            }
+            catch
+            {
+                TempData["msg"] = "err";
+                return Redirect("/QuanLyDanhmuc/Loaicauhoi");
+            }
+        }
+
+
+
+
+    }
+}
