@@ -1,5 +1,7 @@
 using admin.elravel.gov.vn.Models;
 using JWT;
+using JWT.Algorithms;
+using JWT.Serializers;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,6 +23,7 @@ namespace admin.elravel.gov.vn.Controllers
             return View();
         }
         public string secretKey = "<JWT_SECRET_KEY>";
+        [AllowAnonymous]
         public ActionResult Logout()
         {
             Session["temp_user"] = null;
@@ -45,8 +48,8 @@ namespace admin.elravel.gov.vn.Controllers
                             if (user != null)
                             {
                                 DateTime exp = DateTime.Now.AddMinutes(1);
-                                string encodeToken = JsonWebToken.Encode(new Dictionary<string, object> { { "access_token", login.username }, { "exp", exp } },
-                                 secretKey, JwtHashAlgorithm.HS256);
+                                string encodeToken = new JwtEncoder(new HMACSHA256Algorithm(), new JsonNetSerializer(), new JwtBase64UrlEncoder()).Encode(new Dictionary<string, object> { { "access_token", login.username }, { "exp", exp } },
+                                 secretKey);
 
                                 HttpCookie secretLogin = new HttpCookie("access_token", encodeToken);
                                 secretLogin.Expires = DateTime.Now.AddYears(1);

@@ -1,4 +1,3 @@
-using admin.elravel.gov.vn.Helpers;
 using admin.elravel.gov.vn.Models;
 using admin.elravel.gov.vn.Objects;
 using System;
