@@ -9,7 +9,7 @@ root=$PWD
 database() {
     pg_ctlcluster "$(ls /usr/lib/postgresql | sort -n | tail -1)" main start 2>/dev/null || true
     sql() { su postgres -c "psql -qtAX -c \"$1\""; }
-    if [ "${1:-}" = fresh ]; then sql "DROP DATABASE IF EXISTS ralvevan"; fi
+    if [ "${1:-}" = fresh ]; then sql "DROP DATABASE IF EXISTS ralvevan WITH (FORCE)"; fi
     [ -n "$(sql "SELECT 1 FROM pg_roles WHERE rolname = 'ralvevan'")" ] || sql "CREATE ROLE ralvevan LOGIN PASSWORD 'ralvevan'"
     if [ -z "$(sql "SELECT 1 FROM pg_database WHERE datname = 'ralvevan'")" ]; then
         sql "CREATE DATABASE ralvevan OWNER ralvevan"
@@ -27,8 +27,8 @@ stop() {
 
 start() {
     dotnet build src -v q -nologo
-    database "${1:-}"
     stop
+    database "${1:-}"
     mkdir -p run
     nohup fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >run/fastcgi.log 2>&1 &
     echo $! >run/fastcgi.pid

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using Xunit;
+
+// The tests share one site and one database: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Site.Tests
 {
