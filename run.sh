@@ -20,9 +20,14 @@ database() {
 }
 
 stop() {
-    [ ! -f run/nginx.pid ] || nginx -p "$root/" -c nginx.conf -s stop 2>/dev/null || true
-    [ ! -f run/fastcgi.pid ] || kill "$(cat run/fastcgi.pid)" 2>/dev/null || true
-    rm -f run/fastcgi.pid
+    [ ! -f run/nginx.pid ] || nginx -p "$root/" -c nginx.conf -s stop 2>/dev/null || rm -f run/nginx.pid
+    if [ -f run/fastcgi.pid ]; then
+        pid=$(cat run/fastcgi.pid)
+        kill "$pid" 2>/dev/null || true
+        while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
+        rm -f run/fastcgi.pid
+    fi
+    while [ -f run/nginx.pid ]; do sleep 0.2; done
 }
 
 start() {
@@ -30,9 +35,9 @@ start() {
     stop
     database "${1:-}"
     mkdir -p run
-    nohup fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >run/fastcgi.log 2>&1 &
+    nohup fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >run/fastcgi.log 2>&1 3>&- &
     echo $! >run/fastcgi.pid
-    nginx -p "$root/" -c nginx.conf
+    nginx -p "$root/" -c nginx.conf 3>&-
     for _ in $(seq 120); do
         if curl -sf -o /dev/null http://127.0.0.1:8080/Account/Login; then
             echo "The site runs on http://127.0.0.1:8080/"
