@@ -1,3 +1,5 @@
+using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Site.Tests
@@ -12,6 +14,28 @@ namespace Site.Tests
             Assert.Equal("/Account/Login", site.LastUri.AbsolutePath);
             Assert.Contains("name=\"username\"", page);
             Assert.Contains("= ?", page);
+        }
+
+        [Fact]
+        public void SignInNeedsPasswordAndCaptcha()
+        {
+            var site = new Site();
+            Assert.Contains("Tài khoản hoặc mật khẩu không chính xác", WebUtility.HtmlDecode(site.Login(password: "wrong")));
+            Assert.Contains("Nhập lại mã CaptCha", WebUtility.HtmlDecode(site.Login(rightCaptcha: false)));
+            site.Get("/Post/Index");
+            Assert.Equal("/Account/Login", site.LastUri.AbsolutePath);
+            site.Login();
+            Assert.Equal("/", site.LastUri.AbsolutePath);
+        }
+
+        [Fact]
+        public void MenuGroupsTheRightsUnderTheirParents()
+        {
+            var site = new Site();
+            string nav = Site.Match(site.Login(), "(?s)<nav>(.*)</nav>");
+            Assert.Equal(10, Regex.Matches(nav, "<a href=\"#\">").Count);
+            Assert.Equal(21, Regex.Matches(nav, "<a href=\"/").Count);
+            Assert.Matches("(?s)<a href=\"#\">[^<]*</a>\\s*<ul>\\s*<li><a href=\"/Post/Index\">", nav);
         }
     }
 }
