@@ -183,15 +183,16 @@ namespace admin.elravel.gov.vn.Controllers
         }
 
 
-        public string UploadFile(string inputname, string upload_to = "/uploadfile/")
+        public string UploadFile(string inputname, string upload_to = "/uploadfile/", HttpPostedFileBase file = null)
         {
             try
             {
+                file = file ?? Request.Files[inputname];
                 if (Request.Files.Count > 0)
                 {
-                    if (Request.Files[inputname] != null && Request.Files[inputname].ContentLength > 0)
+                    if (file != null && file.ContentLength > 0)
                     {
-                        var fileName = Path.GetExtension(Request.Files[inputname].FileName).ToLower();
+                        var fileName = Path.GetExtension(file.FileName).ToLower();
                         var filearpath = DateTime.Now.Ticks.ToString();
                         var path_folder = upload_to;
                         path_folder += DateTime.Now.ToString("yyyyMMdd/");
@@ -203,7 +204,7 @@ namespace admin.elravel.gov.vn.Controllers
                             {
                                 Directory.CreateDirectory(pathFolder);
                             }
-                            Request.Files[inputname].SaveAs(path);
+                            file.SaveAs(path);
                             return path_folder + filearpath + fileName;
                         }
                         catch (Exception ex)

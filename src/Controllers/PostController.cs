@@ -136,7 +136,7 @@ namespace admin.elravel.gov.vn.Controllers
                                     System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
-                                        string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/P" + DateTime.Now.ToString("yyyymmddhhmmss") + "/");
+                                        string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/P" + DateTime.Now.ToString("yyyymmddhhmmss") + "/", file);
                                         FILE_ATTACH docFile = new FILE_ATTACH();
                                         docFile.ID_POST = id_post_new;
                                         docFile.KEY = 1;
@@ -194,7 +194,7 @@ namespace admin.elravel.gov.vn.Controllers
                                     System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
-                                        string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/" + poldUpdate.POST_NUMBER + "/");
+                                        string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/" + poldUpdate.POST_NUMBER + "/", file);
                                         FILE_ATTACH docFile = new FILE_ATTACH();
                                         docFile.ID_POST = mPost.ID;
                                         docFile.KEY = 1;
