@@ -27,6 +27,7 @@ namespace admin.elravel.gov.vn.Controllers
         public ActionResult Logout()
         {
             Session["temp_user"] = null;
+            Response.Cookies.Add(new HttpCookie("access_token") { Expires = DateTime.Now.AddDays(-1) });
             return Redirect("/Account/Login");
         }
         [HttpPost]
