@@ -229,19 +229,19 @@ namespace admin.elravel.gov.vn.Controllers
                             contextAP.Commit();
                         }
                         TempData["msg"] = "ok";
-                        return Redirect("/QuanLyDanhmuc/Menu");
+                        return Redirect("/QuanLyDanhMuc/Menu");
                     }
                 }
                 else
                 {
                     TempData["msg"] = "err";
-                    return Redirect("/QuanLyDanhmuc/Changemenu");
+                    return Redirect("/QuanLyDanhMuc/Changemenu");
                 }
             }
             catch
             {
                 TempData["msg"] = "err";
-                return Redirect("/QuanLyDanhmuc/Menu");
+                return Redirect("/QuanLyDanhMuc/Menu");
             }
         }
 
@@ -267,7 +267,7 @@ namespace admin.elravel.gov.vn.Controllers
                 }
             }
             TempData["msg"] = "ok";
-            return Redirect("/QuanLyDanhmuc/Menu");
+            return Redirect("/QuanLyDanhMuc/Menu");
         }
 
         // Capxetxu
@@ -316,19 +316,19 @@ namespace admin.elravel.gov.vn.Controllers
                             contextAP.Commit();
                         }
                         TempData["msg"] = "ok";
-                        return Redirect("/QuanLyDanhmuc/Capxetxu");
+                        return Redirect("/QuanLyDanhMuc/Capxetxu");
                     }
                 }
                 else
                 {
                     TempData["msg"] = "err";
-                    return Redirect("/QuanLyDanhmuc/Changecapxetxu");
+                    return Redirect("/QuanLyDanhMuc/Changecapxetxu");
                 }
             }
             catch
             {
                 TempData["msg"] = "err";
-                return Redirect("/QuanLyDanhmuc/Capxetxu");
+                return Redirect("/QuanLyDanhMuc/Capxetxu");
             }
         }
 
@@ -378,19 +378,19 @@ namespace admin.elravel.gov.vn.Controllers
                             contextAP.Commit();
                         }
                         TempData["msg"] = "ok";
-                        return Redirect("/QuanLyDanhmuc/Loaitailieu");
+                        return Redirect("/QuanLyDanhMuc/Loaitailieu");
                     }
                 }
                 else
                 {
                     TempData["msg"] = "err";
-                    return Redirect("/QuanLyDanhmuc/Changeloaitailieu");
+                    return Redirect("/QuanLyDanhMuc/Changeloaitailieu");
                 }
             }
             catch
             {
                 TempData["msg"] = "err";
-                return Redirect("/QuanLyDanhmuc/Loaitailieu");
+                return Redirect("/QuanLyDanhMuc/Loaitailieu");
             }
         }
 
@@ -442,19 +442,19 @@ namespace admin.elravel.gov.vn.Controllers
                             contextAP.Commit();
                         }
                         TempData["msg"] = "ok";
-                        return Redirect("/QuanLyDanhmuc/Donvi");
+                        return Redirect("/QuanLyDanhMuc/Donvi");
                     }
                 }
                 else
                 {
                     TempData["msg"] = "err";
-                    return Redirect("/QuanLyDanhmuc/Changedonvi");
+                    return Redirect("/QuanLyDanhMuc/Changedonvi");
                 }
             }
             catch
             {
                 TempData["msg"] = "err";
-                return Redirect("/QuanLyDanhmuc/Donvi");
+                return Redirect("/QuanLyDanhMuc/Donvi");
             }
         }
 
@@ -506,19 +506,19 @@ namespace admin.elravel.gov.vn.Controllers
                             contextAP.Commit();
                         }
                         TempData["msg"] = "ok";
-                        return Redirect("/QuanLyDanhmuc/Loaicauhoi");
+                        return Redirect("/QuanLyDanhMuc/Loaicauhoi");
                     }
                 }
                 else
                 {
                     TempData["msg"] = "err";
-                    return Redirect("/QuanLyDanhmuc/Changeloaicauhoi");
+                    return Redirect("/QuanLyDanhMuc/Changeloaicauhoi");
                 }
             }
             catch
             {
                 TempData["msg"] = "err";
-                return Redirect("/QuanLyDanhmuc/Loaicauhoi");
+                return Redirect("/QuanLyDanhMuc/Loaicauhoi");
             }
         }
 
