@@ -236,11 +236,8 @@ namespace admin.elravel.gov.vn.Controllers
                                 IPHostEntry hostInfo = Dns.GetHostEntry(getHostEntry);
                                 foreach (var file in uploadFile)
                                 {
-                                    // UploadFile is given the form field name rather than the
-                                    // current file, so each pass of the loop stores whatever
-                                    // UploadFile returns for "uploadFile"; only ContentType and
-                                    // ContentLength come from the file being iterated.
-                                    String url_file_upload = UploadFile("uploadFile", "/uploadfile/thu_tuc_hanh_chinh/");
+                                    // Each pass of the loop saves the file being iterated.
+                                    String url_file_upload = UploadFile("uploadFile", "/uploadfile/thu_tuc_hanh_chinh/", file);
                                     FILE_THU_TUC file_tthcn = new FILE_THU_TUC();
                                     file_tthcn.FILE_NAME = nfile.FileName;
                                     file_tthcn.URL_FILE = domain_upload_file_document + url_file_upload;
