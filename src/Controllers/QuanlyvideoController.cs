@@ -50,7 +50,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 URL_VIDEO = ModelVideo.URL_VIDEO,
                                 HEADING = ModelVideo.HEADING,
                                 CONTENT = ModelVideo.CONTENT,
-                                STT = db.CONFIG_VIDEO.Max(p => p.STT) + 1,
+                                STT = (db.CONFIG_VIDEO.Max(p => p.STT) ?? 0) + 1,
                                 STATUS_ID = 13
                             };
                             db.CONFIG_VIDEO.Add(NewVideo);
@@ -95,7 +95,7 @@ namespace admin.elravel.gov.vn.Controllers
                         model.STATUS_ID = 13;
                         db.SaveChanges();
 
-                        var findling= db.CONFIG_VIDEO.FirstOrDefault();
+                        var findling= db.CONFIG_VIDEO.OrderBy(p => p.ID).FirstOrDefault();
                         findling.STATUS_ID = 12;
                         db.SaveChanges();
                     }
