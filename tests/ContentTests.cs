@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -60,10 +61,10 @@ namespace Site.Tests
         public void ProcedureFileIsUploadedThenLinkedToAnother()
         {
             int first = NewProcedure("Thủ tục A " + id), second = NewProcedure("Thủ tục B " + id);
-            string page = Files("/ThuTuc/LuuTaiLieu", Get("/ThuTuc/ThemTaiLieu?thu_tuc_id=" + first), "ThuTucID", first.ToString(), "FileName", "Mẫu A " + id, "uploadFile", "file:a.pdf", "TAI_LIEU_ID", "0");
+            string page = Files("/ThuTuc/LuuTaiLieu", Get("/ThuTuc/ThemTaiLieu?thu_tuc_id=" + first), "ThuTucID", first.ToString(), "FileName", "Mẫu A " + id, "uploadFile", "file:a.pdf", "uploadFile", "file:c.pdf", "TAI_LIEU_ID", "0");
             Assert.Equal("ok", Msg(page));
-            string url = Site.Match(page, "href=\"http://uploaddoc.example(/uploadfile/thu_tuc_hanh_chinh/[^\"]+\\.pdf)\">Mẫu A " + id);
-            Assert.Equal("\x01\x02\x03", Get(url));
+            var files = Regex.Matches(page, "href=\"http://uploaddoc.example(/uploadfile/thu_tuc_hanh_chinh/[^\"]+\\.pdf)\">Mẫu A " + id).Cast<Match>().Select(m => Get(m.Groups[1].Value));
+            Assert.Equal(new[] { "a.pdf", "c.pdf" }, files.OrderBy(f => f));
 
             string form = Get("/ThuTuc/ThemTaiLieu?thu_tuc_id=" + second);
             page = Files("/ThuTuc/LuuTaiLieu", form, "ThuTucID", second.ToString(), "FileName", "Mẫu B " + id, "uploadFile", "file:b.doc", "TAI_LIEU_ID", Opt(form, "Mẫu A " + id));

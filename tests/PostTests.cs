@@ -50,7 +50,7 @@ namespace Site.Tests
             Assert.Contains("/Danh-muc-tin-tuc/" + heading.ToLower().Replace(' ', '-') + "-" + id + ".html", row);
             string form = s.Get("/Post/ChangePost?post_id=" + id);
             string thumb = Site.Match(form, "http://uploadimg.example(/images_post/[^ <]+)");
-            Assert.Equal("\u0001\u0002\u0003", s.Get(thumb));
+            Assert.Equal("a.jpg", s.Get(thumb));
 
             string edited = heading + " sua";
             s.PostFiles("/Post/SavePost", form, "ID", id, "HEADING_LVL1", edited, "CATEGORY_ID", cat, "CLOSE_DATE", "2031-12-31", "DESCRIPTION", "d",

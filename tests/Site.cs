@@ -35,13 +35,13 @@ namespace Site.Tests
             return Read(client.PostAsync(url, new FormUrlEncodedContent(values)).Result);
         }
 
-        /// <summary>Posts a multipart form; a field whose value starts with "file:" is sent as a file of that name.</summary>
+        /// <summary>Posts a multipart form; a field whose value starts with "file:" is sent as a file of that name, holding its name.</summary>
         public string PostFiles(string url, string formPage, params string[] fields)
         {
             var content = new MultipartFormDataContent { { new StringContent(Match(formPage, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"")), "__RequestVerificationToken" } };
             for (int i = 0; i < fields.Length; i += 2)
             {
-                if (fields[i + 1].StartsWith("file:")) content.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), fields[i], fields[i + 1].Substring(5));
+                if (fields[i + 1].StartsWith("file:")) content.Add(new StringContent(fields[i + 1].Substring(5)), fields[i], fields[i + 1].Substring(5));
                 else content.Add(new StringContent(fields[i + 1]), fields[i]);
             }
             return Read(client.PostAsync(url, content).Result);
