@@ -35,9 +35,9 @@ start() {
     stop
     database "${1:-}"
     mkdir -p run
-    nohup fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >run/fastcgi.log 2>&1 3>&- &
+    nohup fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >run/fastcgi.log 2>&1 &
     echo $! >run/fastcgi.pid
-    nginx -p "$root/" -c nginx.conf 3>&-
+    nginx -p "$root/" -c nginx.conf
     for _ in $(seq 120); do
         if curl -sf -o /dev/null http://127.0.0.1:8080/Account/Login; then
             echo "The site runs on http://127.0.0.1:8080/"
