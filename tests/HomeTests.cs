@@ -1,13 +1,12 @@
 using System.Net;
 using Xunit;
 using static Site.Tests.PostTests;
+using static Site.Tests.UserTests;
 
 namespace Site.Tests
 {
     public class HomeTests
     {
-        const string Unit = "Tòa án nhân dân tỉnh";
-
         static int Count(string page, string table) => int.Parse(Site.Match(WebUtility.HtmlDecode(page), "(?s)id=\"" + table + "\">.*?" + Unit + "(?:</a>)?</td><td>(\\d+)<"));
 
         [Fact]
@@ -45,7 +44,7 @@ namespace Site.Tests
         [Fact]
         public void EditOwnProfileFromDashboard()
         {
-            var acc = NewAccount(Admin(), 2);
+            var acc = NewAccount(Admin());
             var s = new Site();
             Assert.Contains("/Home/Profiles?up_id=" + acc.pid + "\"", s.Login(acc.user, "123456"));
             string form = s.Get("/Home/Profiles?up_id=" + acc.pid);
@@ -65,7 +64,7 @@ namespace Site.Tests
         [Fact]
         public void ChangeOwnPassword()
         {
-            string user = NewAccount(Admin(), 2).user;
+            string user = NewAccount(Admin()).user;
             var s = new Site();
             s.Login(user, "123456");
             string form = s.Get("/Home/ChangerPass");

@@ -27,13 +27,10 @@ namespace Site.Tests
         }
 
         /// <summary>A new staff profile and its account (default password 123456); returns user name, profile id and name.</summary>
-        internal static (string user, string pid, string name) NewAccount(Site s, int role)
+        internal static (string user, string pid, string name) NewAccount(Site s)
         {
-            string page = s.Get("/Home/ChangerPass"), name = "NV " + Id(), user = "u" + Id();
-            s.Post("/Quanlyuser/SaveUserprofile", page, "ID", "0", "NAME", name, "ADDRESS", "1", "EMAIL", "", "PHONE_NUMBER", "", "BIRTHDAY", "");
-            string pid = Site.Match(s.Get("/Post/ChangePost"), "value=\"(\\d+)\"[^>]*>" + name + "<");
-            s.Post("/Quanlyuser/SaveUser", page, "ID", "0", "USERNAME", user, "EMAIL", "", "ROLE", role.ToString(), "PARENT_ID", pid, "DEPENDENT_UNITS_ID", "1");
-            return (user, pid, name);
+            var profile = UserTests.NewProfile(s);
+            return (UserTests.NewUser(s, profile.pid).user, profile.pid, profile.name);
         }
 
         static string Row(string page, string heading) => Site.Match(WebUtility.HtmlDecode(page), "(?s)(<tr><td>" + heading + "</td>.*?)</tr>");
@@ -96,7 +93,7 @@ namespace Site.Tests
             var admin = Admin();
             string heading = "Tin " + Id(), id = NewPost(admin, NewCategory(admin), heading);
             var s = new Site();
-            s.Login(NewAccount(admin, 2).user, "123456");
+            s.Login(NewAccount(admin).user, "123456");
             Assert.DoesNotContain(heading, s.Get("/Post/Index"));
             Assert.DoesNotContain(heading, s.Get("/Post/CheckPost"));
             Assert.Contains("<p id=\"msg\">notrole</p>", s.Post("/Post/Upstatus", s.Get("/Post/ViewPost?post_id=" + id), "ID", id, "STATUS_ID", "5"));

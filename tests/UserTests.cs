@@ -9,16 +9,16 @@ namespace Site.Tests
 {
     public class UserTests
     {
-        const string Unit = "Tòa án nhân dân tỉnh";
+        internal const string Unit = "Tòa án nhân dân tỉnh";
 
-        static (string pid, string name) NewProfile(Site s, string unit = "1")
+        internal static (string pid, string name) NewProfile(Site s, string unit = "1")
         {
             string name = "NV " + Id();
             string list = s.Post("/Quanlyuser/SaveUserprofile", s.Get("/Quanlyuser/ChangeUserprofile"), "ID", "0", "NAME", name, "ADDRESS", unit, "EMAIL", "nv@x.vn", "PHONE_NUMBER", "0901", "BIRTHDAY", "1990-05-17");
             return (RowId(list, name), name);
         }
 
-        static (string id, string user, string list) NewUser(Site s, string pid)
+        internal static (string id, string user, string list) NewUser(Site s, string pid)
         {
             string user = "u" + Id();
             string list = s.Post("/Quanlyuser/SaveUser", s.Get("/Quanlyuser/ChangeUser"), "ID", "0", "USERNAME", user, "EMAIL", "", "ROLE", "2", "PARENT_ID", pid, "DEPENDENT_UNITS_ID", "1");
