@@ -18,11 +18,11 @@ namespace Site.Tests
             return Site.Match(s.Get("/Post/ChangePost"), "value=\"(\\d+)\"[^>]*>" + name + "<");
         }
 
-        /// <summary>Writes a post by the seeded admin's profile through the form; returns its id.</summary>
-        internal static string NewPost(Site s, string cat, string heading)
+        /// <summary>Writes a post through the form, by the seeded admin's profile unless another is given; returns its id.</summary>
+        internal static string NewPost(Site s, string cat, string heading, string author = "1")
         {
             s.PostFiles("/Post/SavePost", s.Get("/Post/ChangePost"), "ID", "0", "HEADING_LVL1", heading, "CATEGORY_ID", cat, "IMG_THUMS", "file:a.jpg",
-                "CLOSE_DATE", "dd/mm/yyyy", "DESCRIPTION", "Mo ta", "STATUS_ID", "7", "CONTENT", "Noi dung", "URL", "", "ID_AUTHOR", "1", "uploadFile", "file:a.txt");
+                "CLOSE_DATE", "dd/mm/yyyy", "DESCRIPTION", "Mo ta", "STATUS_ID", "7", "CONTENT", "Noi dung", "URL", "", "ID_AUTHOR", author, "uploadFile", "file:a.txt");
             return Site.Match(s.Get("/Post/Index"), "(?s)" + heading + "</td>.*?post_id=(\\d+)");
         }
 
@@ -91,13 +91,21 @@ namespace Site.Tests
         public void OtherRoleSeesOnlyOwnPostsAndCannotSetStatus()
         {
             var admin = Admin();
-            string heading = "Tin " + Id(), id = NewPost(admin, NewCategory(admin), heading);
+            string cat = NewCategory(admin), heading = "Tin " + Id(), id = NewPost(admin, cat, heading);
+            UserTests.NewProfile(admin); // a profile without an account, so the new account's profile id differs from its account id
+            var account = NewAccount(admin);
             var s = new Site();
-            s.Login(NewAccount(admin).user, "123456");
+            s.Login(account.user, "123456");
             Assert.DoesNotContain(heading, s.Get("/Post/Index"));
             Assert.DoesNotContain(heading, s.Get("/Post/CheckPost"));
             Assert.Contains("<p id=\"msg\">notrole</p>", s.Post("/Post/Upstatus", s.Get("/Post/ViewPost?post_id=" + id), "ID", id, "STATUS_ID", "5"));
             Assert.Contains("Chờ phê duyệt", Row(admin.Get("/Post/Index"), heading));
+
+            string own = "Tin " + Id(), ownId = NewPost(s, cat, own, account.pid);
+            Assert.Contains(own, s.Get("/Post/CheckPost"));
+            Assert.Contains("<td>" + account.name + "</td>", Row(admin.Get("/Post/Index"), own));
+            Assert.Contains("<p id=\"msg\">ok</p>", s.Get("/Post/ClosePost?post_id=" + ownId));
+            Assert.Contains("Đã đóng", Row(s.Get("/Post/Index"), own));
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace admin.elravel.gov.vn.Controllers
                     ID = (int)p.ID,
                     HEADING_LVL1 = p.HEADING_LVL1,
                     POST_DATE = (DateTime)p.POST_DATE,
-                    AUTHOR = db.USERS.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().FULLNAME,
+                    AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                     STATUS_ID = (int)p.STATUS_ID,
                     STATUS = db.STATUS.Where(s => s.ID == p.STATUS_ID).FirstOrDefault().NAME,
                     URL = p.URL
@@ -32,12 +32,12 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                pd = db.POSTS.Where(p => p.ID_AUTHOR == _user.ID).OrderByDescending(p => p.POST_DATE).Select(p => new PostDetail
+                pd = db.POSTS.Where(p => p.ID_AUTHOR == _userprofile.ID).OrderByDescending(p => p.POST_DATE).Select(p => new PostDetail
                 {
                     ID = (int)p.ID,
                     HEADING_LVL1 = p.HEADING_LVL1,
                     POST_DATE = (DateTime)p.POST_DATE,
-                    AUTHOR = db.USERS.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().FULLNAME,
+                    AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                     STATUS_ID = (int)p.STATUS_ID,
                     STATUS = db.STATUS.Where(s => s.ID == p.STATUS_ID).FirstOrDefault().NAME,
                     URL = p.URL
@@ -77,7 +77,7 @@ namespace admin.elravel.gov.vn.Controllers
                         {
                             if (mPost.ID == 0)
                             {
-                                post.POST_NUMBER = "P" + DateTime.Now.ToString("yyyymmddhhmmss");
+                                post.POST_NUMBER = "P" + DateTime.Now.ToString("yyyyMMddHHmmss");
                                 post.CATEGORY_ID = mPost.CATEGORY_ID;
                                 post.HEADING_LVL1 = mPost.HEADING_LVL1;
                                 post.DESCRIPTION = mPost.DESCRIPTION;
@@ -136,7 +136,7 @@ namespace admin.elravel.gov.vn.Controllers
                                     System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
-                                        string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/P" + DateTime.Now.ToString("yyyymmddhhmmss") + "/", file);
+                                        string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/P" + DateTime.Now.ToString("yyyyMMddHHmmss") + "/", file);
                                         FILE_ATTACH docFile = new FILE_ATTACH();
                                         docFile.ID_POST = id_post_new;
                                         docFile.KEY = 1;
@@ -237,7 +237,7 @@ namespace admin.elravel.gov.vn.Controllers
                     ID = (int)p.ID,
                     HEADING_LVL1 = p.HEADING_LVL1,
                     POST_DATE = (DateTime)p.POST_DATE,
-                    AUTHOR = db.USERS.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().FULLNAME,
+                    AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                     STATUS_ID = (int)p.STATUS_ID,
                     STATUS = db.STATUS.Where(s => s.ID == p.STATUS_ID).FirstOrDefault().NAME,
                     URL = p.URL
@@ -247,12 +247,12 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                pd = db.POSTS.Where(p => p.ID_AUTHOR == _user.ID && p.STATUS_ID == 7).OrderByDescending(p => p.POST_DATE).Select(p => new PostDetail
+                pd = db.POSTS.Where(p => p.ID_AUTHOR == _userprofile.ID && p.STATUS_ID == 7).OrderByDescending(p => p.POST_DATE).Select(p => new PostDetail
                 {
                     ID = (int)p.ID,
                     HEADING_LVL1 = p.HEADING_LVL1,
                     POST_DATE = (DateTime)p.POST_DATE,
-                    AUTHOR = db.USERS.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().FULLNAME,
+                    AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                     STATUS_ID = (int)p.STATUS_ID,
                     STATUS = db.STATUS.Where(s => s.ID == p.STATUS_ID).FirstOrDefault().NAME,
                     URL = p.URL
@@ -303,7 +303,7 @@ namespace admin.elravel.gov.vn.Controllers
                 try
                 {
                     POST pnew = db.POSTS.Find(post_id);
-                    if (_user.ROLE == 1 || _user.ID == pnew.ID_AUTHOR)
+                    if (_user.ROLE == 1 || _userprofile.ID == pnew.ID_AUTHOR)
                     {
                         if (pnew.STATUS_ID != 4)
                         {
@@ -333,7 +333,7 @@ namespace admin.elravel.gov.vn.Controllers
             var pd = db.POSTS.Where(p => p.CATEGORy.CAT_LVL1 == 6).OrderByDescending(p => p.POST_DATE).Select(p => new MngTagPost
             {
                 POST_ID = (int)p.ID,
-                AUTHOR = db.USERS.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().FULLNAME,
+                AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                 CATEGORY_ID = (int)p.CATEGORY_ID,
                 COUNT_TAG = db.TAGS.Where(t => t.ID_POST == (long?)p.ID).ToList().Count,
                 POST_HEADING_LVL1 = p.HEADING_LVL1
@@ -347,7 +347,7 @@ namespace admin.elravel.gov.vn.Controllers
             var pd = db.POSTS.Where(p => p.CATEGORY_ID == cc.CATEGORY_ID).OrderByDescending(p => p.POST_DATE).Select(p => new MngTagPost
             {
                 POST_ID = (int)p.ID,
-                AUTHOR = db.USERS.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().FULLNAME,
+                AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                 CATEGORY_ID = (int)p.CATEGORY_ID,
                 COUNT_TAG = db.TAGS.Where(t => t.ID_POST == (long?)p.ID).ToList().Count,
                 POST_HEADING_LVL1 = p.HEADING_LVL1
