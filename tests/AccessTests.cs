@@ -29,6 +29,20 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void CountersShowWithoutVisitorStatistics()
+        {
+            Site.Sql("CREATE TABLE saved_visitors AS SELECT * FROM \"STATISTICS_VISITOR\"; DELETE FROM \"STATISTICS_VISITOR\";");
+            try
+            {
+                Assert.Contains("<b id=\"soluottruycap\">0</b>", new Site().Login());
+            }
+            finally
+            {
+                Site.Sql("INSERT INTO \"STATISTICS_VISITOR\" SELECT * FROM saved_visitors; DROP TABLE saved_visitors;");
+            }
+        }
+
+        [Fact]
         public void MenuGroupsTheRightsUnderTheirParents()
         {
             var site = new Site();

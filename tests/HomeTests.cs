@@ -13,9 +13,15 @@ namespace Site.Tests
         public void SignOutLandsOnLoginAndEndsTheSession()
         {
             var s = Admin();
+            var site = new System.Uri("http://127.0.0.1:8080/");
+            string token = s.Cookies.GetCookies(site)["access_token"].Value;
             Assert.Contains("href=\"/Account/Logout\"", s.Get("/Home/Index"));
             s.Get("/Account/Logout");
             Assert.Equal("/Account/Login", s.LastUri.AbsolutePath);
+            s.Get("/Post/Index");
+            Assert.Equal("/Account/Login", s.LastUri.AbsolutePath);
+            // The ended session's token opens nothing either.
+            s.Cookies.Add(site, new Cookie("access_token", token));
             s.Get("/Post/Index");
             Assert.Equal("/Account/Login", s.LastUri.AbsolutePath);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -16,10 +17,25 @@ namespace Site.Tests
         public const string AdminName = "admin", AdminPassword = "admin123";
         private readonly HttpClient client;
         public Uri LastUri { get; private set; }
+        public CookieContainer Cookies { get; } = new CookieContainer();
 
         public Site()
         {
-            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri("http://127.0.0.1:8080") };
+            client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = new Uri("http://127.0.0.1:8080") };
+        }
+
+        /// <summary>Runs SQL on the site's database (run.sh's role and database) through psql.</summary>
+        public static void Sql(string sql)
+        {
+            var psql = new ProcessStartInfo("psql", "-qX -v ON_ERROR_STOP=1 -h 127.0.0.1 -U ralvevan -d ralvevan") { UseShellExecute = false, RedirectStandardInput = true };
+            psql.EnvironmentVariables["PGPASSWORD"] = "ralvevan";
+            using (var p = Process.Start(psql))
+            {
+                p.StandardInput.Write(sql);
+                p.StandardInput.Close();
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new InvalidOperationException("psql failed on " + sql);
+            }
         }
 
         public string Get(string url)

@@ -64,9 +64,12 @@ namespace Site.Tests
             Assert.Contains("<td>" + a.id + "</td><td><a href=\"/Quanlyuser/ChangeUserprofile?usp_id=" + p.pid + "\"", s.Get("/Quanlyuser/Index"));
             Assert.Equal("/", SignIn(a.user));
 
-            Assert.Contains("<td>Đã khóa</td>", Row(D(s.Get("/Quanlyuser/LockUser?us_id=" + a.id)), a.user));
+            s.Get("/Quanlyuser/LockUser?us_id=" + a.id); // a link from another page locks nothing
+            string accounts = s.Get("/Quanlyuser/RegisterUser");
+            Assert.Contains("<td>Hoạt động</td>", Row(D(accounts), a.user));
+            Assert.Contains("<td>Đã khóa</td>", Row(D(s.Post("/Quanlyuser/LockUser?us_id=" + a.id, accounts)), a.user));
             Assert.Equal("/Account/Login", SignIn(a.user));
-            Assert.Contains("<td>Hoạt động</td>", Row(D(s.Get("/Quanlyuser/LockUser?us_id=" + a.id)), a.user));
+            Assert.Contains("<td>Hoạt động</td>", Row(D(s.Post("/Quanlyuser/LockUser?us_id=" + a.id, accounts)), a.user));
             Assert.Equal("/", SignIn(a.user));
 
             string form = s.Get("/Quanlyuser/ChangeUser?us_id=" + a.id);
@@ -92,7 +95,6 @@ namespace Site.Tests
             string[] names = { "Quản lý danh mục", "Chuyên mục", "Đơn vị" };
             var ids = names.Select(n => Site.Match(form, "value=\"(\\d+)\" /> " + n + "<")).ToArray();
             Assert.Contains(Ok, s.Post("/Quanlyuser/SaveUserRoles", form, "user_id", a.id, "menu_id", ids[0], "menu_id", ids[1], "menu_id", ids[2]));
-            Assert.Contains(Err, s.Post("/Quanlyuser/SaveUserRoles", form, "user_id", a.id));
 
             form = s.Get("/Quanlyuser/UserRoles?us_id=" + a.id);
             Assert.Equal(3, Regex.Matches(form, "checked=").Count);
@@ -102,6 +104,10 @@ namespace Site.Tests
             u.Login(a.user, "123456");
             string menu = Site.Match(D(u.Get("/QuanLyDanhMuc/Donvi")), "(?s)<ul id=\"menu\">(.*?)</nav>");
             Assert.Equal(names, Regex.Matches(menu, ">([^<]+)</a>").Cast<Match>().Select(m => m.Groups[1].Value));
+
+            // Unticking every entry takes every right away.
+            Assert.Contains(Ok, s.Post("/Quanlyuser/SaveUserRoles", form, "user_id", a.id));
+            Assert.DoesNotContain("checked", s.Get("/Quanlyuser/UserRoles?us_id=" + a.id));
         }
     }
 }

@@ -27,6 +27,14 @@ namespace admin.elravel.gov.vn.Controllers
         public ActionResult Logout()
         {
             Session["temp_user"] = null;
+            HttpCookie access = Request.Cookies["access_token"];
+            if (access != null)
+            {
+                string token = access.Value;
+                db = new ralvevanEntities();
+                db.USER_TOKEN.RemoveRange(db.USER_TOKEN.Where(p => p.TOKEN == token));
+                db.SaveChanges();
+            }
             Response.Cookies.Add(new HttpCookie("access_token") { Expires = DateTime.Now.AddDays(-1) });
             return Redirect("/Account/Login");
         }
@@ -101,6 +109,14 @@ namespace admin.elravel.gov.vn.Controllers
 
             }
             return View();
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && db != null)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

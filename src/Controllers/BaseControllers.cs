@@ -19,6 +19,8 @@ namespace admin.elravel.gov.vn.Controllers
         public USER _user;
         public USER_PROFILE _userprofile;
         public string domain_upload_file, domain_upload_file_document;
+        // Extensions that the server runs as code when they are requested: no upload is saved under them.
+        static readonly string[] server_script_extensions = { ".aspx", ".ashx", ".asmx", ".svc", ".soap", ".rem", ".xamlx", ".cshtml", ".vbhtml" };
         public BaseControllers()
         {
             try
@@ -124,7 +126,7 @@ namespace admin.elravel.gov.vn.Controllers
 
                         lad.baivietchodang = db.POSTS.Where(p => p.STATUS_ID == 7).Count(); //Bài viết đang chờ phê duyệt
                         lad.cauhoichotraloi = db.ANSWERs.Where(a => a.STATUS == 0).Count(); // số câu hỏi người dùng chưa trả lời
-                        lad.soluottruycap = db.STATISTICS_VISITOR.Sum(s => s.COUNT).Value;  //số lượng người đã truy cập
+                        lad.soluottruycap = db.STATISTICS_VISITOR.Sum(s => s.COUNT) ?? 0;  //số lượng người đã truy cập
                         ViewBag.LayoutAdmin = lad;
 
                         Session["temp_user"] = _user;
@@ -144,6 +146,15 @@ namespace admin.elravel.gov.vn.Controllers
             }
         }
 
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && db != null)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
 
         /// <summary>
         /// Hàm dùng convert chuỗi utf8 sang ascii
@@ -190,7 +201,7 @@ namespace admin.elravel.gov.vn.Controllers
                 file = file ?? Request.Files[inputname];
                 if (Request.Files.Count > 0)
                 {
-                    if (file != null && file.ContentLength > 0)
+                    if (file != null && file.ContentLength > 0 && !server_script_extensions.Contains(Path.GetExtension(file.FileName).ToLower()))
                     {
                         var fileName = Path.GetExtension(file.FileName).ToLower();
                         var filearpath = DateTime.Now.Ticks.ToString();

@@ -51,7 +51,8 @@ namespace admin.elravel.gov.vn.Controllers
                             lkn.TYPE = ModelLink.TYPE;
 
                             // The upload reads the posted file field "IMG_THUMS" and returns a
-                            // path under the images folder, or null when no file is uploaded.
+                            // path under the images folder, or null when no file is uploaded or its
+                            // extension is one that the server runs as code.
                             string IMG_THUMS = UploadFile("IMG_THUMS", "/images_post/img_link/");
                             if (IMG_THUMS != null)
                             {

@@ -153,6 +153,8 @@ namespace admin.elravel.gov.vn.Controllers
                 return Redirect("/Quanlyuser/RegisterUser");
             }
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult LockUser(int? us_id)
         {
             try
@@ -217,13 +219,13 @@ namespace admin.elravel.gov.vn.Controllers
         {
             try
             {
-                if (menu_id != null && user_id != 0)
+                if (user_id != 0)
                 {
                     using (var trans = db.Database.BeginTransaction())
                     {
                         db.USER_RIGHTS.RemoveRange(db.USER_RIGHTS.Where(p => p.USERS_ID == user_id));
                         db.SaveChanges();
-                        foreach (int id in menu_id)
+                        foreach (int id in menu_id ?? new int[0])
                         {
                             USER_RIGHTS us = new USER_RIGHTS();
                             us.ADMINSSION_ID = id;
