@@ -34,8 +34,11 @@ namespace Site.Tests
             Assert.Contains("<td>" + id + "</td><td>3</td><td>" + top + " sua</td>", list);
 
             top += " sua";
-            Assert.Contains("<td>Ẩn</td>", Row(s.Get("/QuanLyDanhMuc/UpstatusCat?cat_id=" + id), top));
-            Assert.Contains("<td>Hiển thị</td>", Row(s.Get("/QuanLyDanhMuc/UpstatusCat?cat_id=" + id), top));
+            s.Get("/QuanLyDanhMuc/UpstatusCat?cat_id=" + id); // a link from another page hides nothing
+            list = s.Get("/QuanLyDanhMuc/Index");
+            Assert.Contains("<td>Hiển thị</td>", Row(list, top));
+            Assert.Contains("<td>Ẩn</td>", Row(s.Post("/QuanLyDanhMuc/UpstatusCat?cat_id=" + id, list), top));
+            Assert.Contains("<td>Hiển thị</td>", Row(s.Post("/QuanLyDanhMuc/UpstatusCat?cat_id=" + id, list), top));
 
             string bad = "Muc " + Id();
             Assert.Contains(Err, s.Post("/QuanLyDanhMuc/SaveCategory", form, "ID", "0", "CAT_NUMBER", "abc", "CAT_NAME", bad, "CAT_LVL1", "0", "STATUS_ID", "true", "DISPLAY_HOME", "false"));
@@ -61,8 +64,11 @@ namespace Site.Tests
             list = s.Post("/QuanLyDanhMuc/SaveMenu", form, "ID", id, "PARENT_ID", "0", "MENU_NAME", top + " sua", "URL", "/c", "STATUS_ID", "1", "STT", "5", "DISPLAY_FOOTER", "true");
             Assert.Contains("<td>" + id + "</td><td>" + top + " sua</td><td>0</td><td>/c</td><td>5</td><td>Hiển thị</td>", list);
             top += " sua";
-            Assert.Contains("<td>Ẩn</td>", Row(s.Get("/QuanLyDanhMuc/UpstatusMenu?mnu_id=" + id), top));
-            Assert.Contains("<td>Hiển thị</td>", Row(s.Get("/QuanLyDanhMuc/UpstatusMenu?mnu_id=" + id), top));
+            s.Get("/QuanLyDanhMuc/UpstatusMenu?mnu_id=" + id); // a link from another page hides nothing
+            list = s.Get("/QuanLyDanhMuc/Menu");
+            Assert.Contains("<td>Hiển thị</td>", Row(list, top));
+            Assert.Contains("<td>Ẩn</td>", Row(s.Post("/QuanLyDanhMuc/UpstatusMenu?mnu_id=" + id, list), top));
+            Assert.Contains("<td>Hiển thị</td>", Row(s.Post("/QuanLyDanhMuc/UpstatusMenu?mnu_id=" + id, list), top));
 
             Assert.Contains(Err, s.Post("/QuanLyDanhMuc/SaveMenu", form, "ID", "0", "PARENT_ID", "0", "MENU_NAME", "x" + id, "STATUS_ID", "1", "STT", "abc"));
             Assert.DoesNotContain(">x" + id + "<", s.Get("/QuanLyDanhMuc/Menu"));

@@ -90,7 +90,7 @@ namespace Site.Tests
             page = Files("/Tailieu/SaveDocument", form, "ID", dc, "NAME", "Sửa " + id, "DOCUMENT_TYPE_ID", type);
             Assert.Contains("Có", Row(page, "Sửa " + id));
             Assert.Contains(">vb2.pdf</a>", Get("/Tailieu/ChangerTaiLieu?dc_id=" + dc));
-            Assert.Contains("Không", Row(Get("/Tailieu/UpdateStatus?dc_id=" + dc), "Sửa " + id));
+            Assert.Contains("Không", Row(Post("/Tailieu/UpdateStatus?dc_id=" + dc, page), "Sửa " + id));
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace Site.Tests
             string q = Id(Row(page, "Hỏi 1 " + id), "anw_id");
             int waiting = int.Parse(Site.Match(page, "chotraloi\">(\\d+)"));
 
-            page = Get("/Cauhoiphapluat/UpstatusAnw?anw_id=" + q);
+            page = Post("/Cauhoiphapluat/UpstatusAnw?anw_id=" + q, page);
             Assert.Contains("Chưa trả lời", Row(page, "Hỏi 1 " + id));
             Assert.Equal(waiting + 1, int.Parse(Site.Match(page, "chotraloi\">(\\d+)")));
             page = Get("/Cauhoiphapluat/Index?st_id=0");
@@ -119,7 +119,10 @@ namespace Site.Tests
             Post("/Cauhoiphapluat/SaveAnswer", form, "ID", q, "NAME", "Hỏi 1 " + id, "QUESTION", "Sửa", "RESPOND", "Đã trả lời lại");
             Assert.DoesNotContain("Hỏi 1 " + id, Get("/Cauhoiphapluat/Index?st_id=0"));
             Assert.Contains("Đã trả lời lại", Get("/Cauhoiphapluat/ChangerAnw?anw_id=" + q));
-            page = Get("/Cauhoiphapluat/DeleteAnw?anw_id=" + q);
+            Get("/Cauhoiphapluat/DeleteAnw?anw_id=" + q); // a link from another page deletes nothing
+            page = Get("/Cauhoiphapluat/Index");
+            Assert.Contains("Hỏi 1 " + id, page);
+            page = Post("/Cauhoiphapluat/DeleteAnw?anw_id=" + q, page);
             Assert.DoesNotContain("Hỏi 1 " + id, page);
             Assert.Contains("Hỏi 2 " + id, page);
         }
@@ -136,18 +139,21 @@ namespace Site.Tests
             page = Post("/Quanlyvideo/SaveVideo", form, "ID", v1, "URL_VIDEO", "v/x", "HEADING", "Sửa " + id);
             Assert.Contains("v/x", Row(page, "Sửa " + id));
 
-            page = Get("/Quanlyvideo/UpstatusVideo?vd_id=" + v3);
+            page = Post("/Quanlyvideo/UpstatusVideo?vd_id=" + v3, page);
             Assert.Contains("Đang hiển thị", Row(page, "Video 3 " + id));
             Assert.Single(Regex.Matches(page, "Đang hiển thị"));
             // Hiding the shown video hands "shown" to the first one of the list.
-            page = Get("/Quanlyvideo/UpstatusVideo?vd_id=" + v3);
+            page = Post("/Quanlyvideo/UpstatusVideo?vd_id=" + v3, page);
             Assert.Contains("Đang hiển thị", Regex.Match(page, "<tr>\\s*<td>.*?</tr>", RegexOptions.Singleline).Value);
             Assert.Single(Regex.Matches(page, "Đang hiển thị"));
 
-            page = Get("/Quanlyvideo/DeleteVideo?vd_id=" + v3);
+            Get("/Quanlyvideo/DeleteVideo?vd_id=" + v3); // a link from another page deletes nothing
+            page = Get("/Quanlyvideo/Index");
+            Assert.Contains("Video 3 " + id, page);
+            page = Post("/Quanlyvideo/DeleteVideo?vd_id=" + v3, page);
             Assert.Equal("ok", Msg(page));
             Assert.DoesNotContain("Video 3 " + id, page);
-            Assert.Equal("err", Msg(Get("/Quanlyvideo/DeleteVideo")));
+            Assert.Equal("err", Msg(Post("/Quanlyvideo/DeleteVideo", page)));
         }
 
         [Fact]
@@ -161,7 +167,7 @@ namespace Site.Tests
             Assert.Matches("<td>True</td><td>http://uploadimg.example/images_post/img_link/\\d{8}/\\d+\\.png</td><td>Có</td>", row);
 
             string link = Id(row, "link_id");
-            Assert.Contains("Không", Row(Get("/LinkLienket/UpdateStatus?link_id=" + link), "Có ảnh " + id));
+            Assert.Contains("Không", Row(Post("/LinkLienket/UpdateStatus?link_id=" + link, page), "Có ảnh " + id));
             form = Get("/LinkLienket/ChagerLink?link_id=" + link);
             Assert.Contains("checked=\"checked\"", form);
             page = Files("/LinkLienket/SaveLink", form, "ID", link, "LINK_NAME", "Sửa " + id, "URL", "c/", "TYPE", "false");

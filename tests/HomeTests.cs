@@ -43,7 +43,8 @@ namespace Site.Tests
 
             string q = "Hoi " + Id();
             s.Post("/Cauhoiphapluat/SaveAnswer", s.Get("/Home/ChangerPass"), "ID", "0", "NAME", q, "QUESTION", "Cau " + q, "RESPOND", "x");
-            s.Get("/Cauhoiphapluat/UpstatusAnw?anw_id=" + Site.Match(s.Get("/Cauhoiphapluat/Index"), "(?s)" + q + "<.*?anw_id=(\\d+)"));
+            string list = s.Get("/Cauhoiphapluat/Index");
+            s.Post("/Cauhoiphapluat/UpstatusAnw?anw_id=" + Site.Match(list, "(?s)" + q + "<.*?anw_id=(\\d+)"), list);
             Assert.Matches("<td>" + q + "</td><td>\\d\\d/\\d\\d/\\d{4}</td><td>Cau " + q + "</td>", s.Get("/Home/Index"));
         }
 

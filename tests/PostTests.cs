@@ -81,10 +81,11 @@ namespace Site.Tests
             Assert.DoesNotContain(heading, s.Get("/Post/CheckPost"));
             Assert.Contains("Đã đăng", Row(s.Get("/Post/Index"), heading));
 
-            s.Get("/Post/ClosePost?post_id=" + id);
-            Assert.Contains("Đã đóng", Row(s.Get("/Post/Index"), heading));
-            s.Get("/Post/ClosePost?post_id=" + id);
-            Assert.Contains("Đã đăng", Row(s.Get("/Post/Index"), heading));
+            s.Get("/Post/ClosePost?post_id=" + id); // a link from another page closes nothing
+            string list = s.Get("/Post/Index");
+            Assert.Contains("Đã đăng", Row(list, heading));
+            Assert.Contains("Đã đóng", Row(s.Post("/Post/ClosePost?post_id=" + id, list), heading));
+            Assert.Contains("Đã đăng", Row(s.Post("/Post/ClosePost?post_id=" + id, list), heading));
         }
 
         [Fact]
@@ -99,12 +100,14 @@ namespace Site.Tests
             Assert.DoesNotContain(heading, s.Get("/Post/Index"));
             Assert.DoesNotContain(heading, s.Get("/Post/CheckPost"));
             Assert.Contains("<p id=\"msg\">notrole</p>", s.Post("/Post/Upstatus", s.Get("/Post/ViewPost?post_id=" + id), "ID", id, "STATUS_ID", "5"));
+            Assert.Contains("<p id=\"msg\">notrole</p>", s.PostFiles("/Post/SavePost", s.Get("/Post/ChangePost?post_id=" + id), "ID", id, "HEADING_LVL1", "Sua " + heading, "CATEGORY_ID", cat,
+                "CLOSE_DATE", "dd/mm/yyyy", "DESCRIPTION", "d", "STATUS_ID", "0", "CONTENT", "x", "URL", "", "ID_AUTHOR", account.pid, "uploadFile", "file:x.txt"));
             Assert.Contains("Chờ phê duyệt", Row(admin.Get("/Post/Index"), heading));
 
             string own = "Tin " + Id(), ownId = NewPost(s, cat, own, account.pid);
             Assert.Contains(own, s.Get("/Post/CheckPost"));
             Assert.Contains("<td>" + account.name + "</td>", Row(admin.Get("/Post/Index"), own));
-            Assert.Contains("<p id=\"msg\">ok</p>", s.Get("/Post/ClosePost?post_id=" + ownId));
+            Assert.Contains("<p id=\"msg\">ok</p>", s.Post("/Post/ClosePost?post_id=" + ownId, s.Get("/Post/Index")));
             Assert.Contains("Đã đóng", Row(s.Get("/Post/Index"), own));
         }
 

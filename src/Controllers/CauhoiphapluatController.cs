@@ -99,6 +99,7 @@ namespace admin.elravel.gov.vn.Controllers
             return Redirect("/Cauhoiphapluat/Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpstatusAnw(int? anw_id)
         {
             if (anw_id != 0 && anw_id != null)
@@ -128,6 +129,7 @@ namespace admin.elravel.gov.vn.Controllers
             return Redirect("/Cauhoiphapluat/Index");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteAnw(int? anw_id)
         {
             if (anw_id != 0 && anw_id != null)

@@ -113,6 +113,8 @@ namespace admin.elravel.gov.vn.Controllers
         /// Flips ACTIVE for one link. A null or false value becomes true and true becomes false, so
         /// each call reverses the previous one.
         /// </summary>
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult UpdateStatus(int? link_id)
         {
             if (link_id != null)

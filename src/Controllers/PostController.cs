@@ -121,7 +121,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 url = url + "-" + id_post_new + ".html";
 
                                 int? cat_lvl = db.CATEGORIES.Find(mPost.CATEGORY_ID).CAT_LVL1;
-                                if (cat_lvl == 6 || mPost.ID == 22)//tin tức
+                                if (cat_lvl == 6 || mPost.CATEGORY_ID == 22)//tin tức
                                 {
                                     pnew.URL = "/Danh-muc-tin-tuc/" + url;
                                 }
@@ -158,6 +158,11 @@ namespace admin.elravel.gov.vn.Controllers
                             else
                             {
                                 POST poldUpdate = db.POSTS.Find(mPost.ID);
+                                if (_user.ROLE != 1 && _userprofile.ID != poldUpdate.ID_AUTHOR)
+                                {
+                                    TempData["msg"] = "notrole";
+                                    return Redirect("/Post/Index");
+                                }
                                 poldUpdate.CATEGORY_ID = mPost.CATEGORY_ID;
                                 poldUpdate.HEADING_LVL1 = mPost.HEADING_LVL1;
                                 poldUpdate.DESCRIPTION = mPost.DESCRIPTION;
@@ -296,6 +301,8 @@ namespace admin.elravel.gov.vn.Controllers
                 return Redirect("/Post/Index");
             }
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult ClosePost(int? post_id)
         {
             using (var transaction = this.db.Database.BeginTransaction())
@@ -363,7 +370,7 @@ namespace admin.elravel.gov.vn.Controllers
         {
             try
             {
-                if (tag_post_id.Length > 0)
+                if (post_id != null)
                 {
                     using (var transaction = this.db.Database.BeginTransaction())
                     {
@@ -371,7 +378,7 @@ namespace admin.elravel.gov.vn.Controllers
                         db.SaveChanges();
 
                         int i = 1;
-                        foreach (int k in tag_post_id)
+                        foreach (int k in tag_post_id ?? new int[0])
                         {
                             TAG tag = new TAG();
                             tag.ID_POST = (long?)post_id;

@@ -129,6 +129,8 @@ namespace admin.elravel.gov.vn.Controllers
         }
 
         // UpstatusCat
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult UpstatusCat(int? cat_id)
         {
             using (var contextAP = db.Database.BeginTransaction())
@@ -247,6 +249,8 @@ namespace admin.elravel.gov.vn.Controllers
 
 
         // UpstatusMenu
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult UpstatusMenu(int? mnu_id)
         {
             using (var contextAP = db.Database.BeginTransaction())

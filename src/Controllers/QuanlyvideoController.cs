@@ -83,6 +83,8 @@ namespace admin.elravel.gov.vn.Controllers
             return Redirect("/Quanlyvideo/Index");
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult UpstatusVideo(int? vd_id)
         {
             if (vd_id != null && vd_id != 0)
@@ -121,6 +123,8 @@ namespace admin.elravel.gov.vn.Controllers
             return Redirect("/Quanlyvideo/Index");
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteVideo(int? vd_id)
         {
             if (vd_id != null && vd_id != 0)

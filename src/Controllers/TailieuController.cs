@@ -128,6 +128,8 @@ namespace admin.elravel.gov.vn.Controllers
             return View(model);
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult UpdateStatus(int? dc_id)
         {
             using(var tra = db.Database.BeginTransaction())
