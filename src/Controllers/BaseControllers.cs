@@ -201,9 +201,10 @@ namespace admin.elravel.gov.vn.Controllers
                 file = file ?? Request.Files[inputname];
                 if (Request.Files.Count > 0)
                 {
-                    if (file != null && file.ContentLength > 0 && !server_script_extensions.Contains(Path.GetExtension(file.FileName).ToLower()))
+                    if (file != null && file.ContentLength > 0)
                     {
                         var fileName = Path.GetExtension(file.FileName).ToLower();
+                        if (server_script_extensions.Contains(fileName)) return null;
                         var filearpath = DateTime.Now.Ticks.ToString();
                         var path_folder = upload_to;
                         path_folder += DateTime.Now.ToString("yyyyMMdd/");
