@@ -20,7 +20,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(categories);
         }
 
-        // ChangeCategores
         public ActionResult ChangeCategores(int? cat_id)
         {
          
@@ -36,7 +35,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(category1);
         }
 
-        // SaveCategory
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult SaveCategory([Bind(Include = @"ID, MENU_ID ,CAT_NUMBER ,CAT_NAME ,CAT_TYPE ,DESCRTIPTION  ,CAT_LVL1 ,URL_TITLE ,ICON_CSS ,STATUS_ID ,STT ,DISPLAY_HOME")] ModelCategory mcat)
@@ -128,7 +126,6 @@ namespace admin.elravel.gov.vn.Controllers
             }
         }
 
-        // UpstatusCat
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult UpstatusCat(int? cat_id)
@@ -155,14 +152,12 @@ namespace admin.elravel.gov.vn.Controllers
         }
 
 
-        // Menu
         public ActionResult Menu()
         {
             List<CONFIG_MENU> configMenus = db.CONFIG_MENU.OrderBy(p => p.ID).ToList();
             return View(configMenus);
         }
 
-        // Changemenu
         public ActionResult Changemenu(int? mnu_id)
         {
             
@@ -178,7 +173,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(menu1);
         }
 
-        // SaveMenu
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult SaveMenu([Bind(Include = @"ID, PARENT_ID ,MENU_NAME ,ICON_CSS ,URL ,STATUS_ID ,STT ,DISPLAY_FOOTER")] ModelConfig_Menu mmenu)
@@ -248,7 +242,6 @@ namespace admin.elravel.gov.vn.Controllers
         }
 
 
-        // UpstatusMenu
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult UpstatusMenu(int? mnu_id)
@@ -274,14 +267,12 @@ namespace admin.elravel.gov.vn.Controllers
             return Redirect("/QuanLyDanhMuc/Menu");
         }
 
-        // Capxetxu
         public ActionResult Capxetxu()
         {
             List<LEVEL_TRIAL> levels = db.LEVEL_TRIAL.OrderBy(p => p.ID).ToList();
             return View(levels);
         }
 
-        // Changecapxetxu
         public ActionResult Changecapxetxu(int? cxx_id)
         {
             if(cxx_id != null)
@@ -293,7 +284,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(level1);
         }
 
-        // SaveCapxetxu
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult SaveCapxetxu([Bind(Include = @"ID, NAME_LEVEL")] ModeLever_Trail mlvTrail)
@@ -336,14 +326,12 @@ namespace admin.elravel.gov.vn.Controllers
             }
         }
 
-        // Loaitailieu
         public ActionResult Loaitailieu()
         {
             List<DOCUMENT_TYPE>document_TYPEs = db.DOCUMENT_TYPE.OrderBy(p => p.ID).ToList();
             return View(document_TYPEs);
         }
 
-        // Changeloaitailieu
         public ActionResult Changeloaitailieu(int? doctype_id)
         {
             if(doctype_id != null)
@@ -355,7 +343,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(document_Type1);
         }
 
-        // SaveLoaitailieu
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult SaveLoaitailieu([Bind(Include = @"ID, NAME")] ModelDocument_Type mDcmtp)
@@ -398,14 +385,12 @@ namespace admin.elravel.gov.vn.Controllers
             }
         }
 
-        // Donvi
         public ActionResult Donvi()
         {
             List<DEPENDENT_UNITS> dEPENDENT_UNITs = db.DEPENDENT_UNITS.OrderBy(p => p.ID).ToList();
             return View(dEPENDENT_UNITs);
         }
 
-        // Changedonvi
         public ActionResult Changedonvi(int? dv_id)
         {
             if(dv_id != null)
@@ -417,7 +402,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(dEPENDENT_UNITS1);
         }
 
-        // SaveDonvi
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult SaveDonvi([Bind(Include = @"ID, NAME, DISTRICT")] ModelDonvi mDv)
@@ -462,14 +446,12 @@ namespace admin.elravel.gov.vn.Controllers
             }
         }
 
-        //Loai cau hoi
         public ActionResult Loaicauhoi()
         {
             List<ANSWER_TYPE> answer_TYPEs = db.ANSWER_TYPE.OrderBy(p => p.ID).ToList();
             return View(answer_TYPEs);
         }
 
-        // Changeloaicauhoi
         public ActionResult Changeloaicauhoi(int? lch_id)
         {
             if (lch_id != null)
@@ -481,7 +463,6 @@ namespace admin.elravel.gov.vn.Controllers
             return View(answer_Type1);
         }
 
-        // SaveLoaicauhoi
         [HttpPost]
         [ValidateAntiForgeryToken]
         public ActionResult SaveLoaicauhoi([Bind(Include = @"ID, NAME, DESCRIPTION")] ModelLoaicauhoi mLch)
