@@ -47,7 +47,7 @@ namespace admin.elravel.gov.vn.Controllers
                 {
                     // Insert and update each run a single SaveChanges inside this transaction and
                     // commit only after it succeeds.
-                    using (var dbMain = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         // An ID of 0 marks a new schedule entry; any other value edits the
                         // existing row with that ID.
@@ -66,7 +66,7 @@ namespace admin.elravel.gov.vn.Controllers
                             md.USERS_ID = _user.ID;
                             db.TRAIL_CALENDAR.Add(md);
                             db.SaveChanges();
-                            dbMain.Commit();
+                            transaction.Commit();
                             TempData["msg"] = "ok";
                         }
                         else
@@ -78,7 +78,7 @@ namespace admin.elravel.gov.vn.Controllers
                             md.ADDRESS = mTrcl.ADDRESS;
                             md.DATE_TIME = mTrcl.DATE_TIME;
                             db.SaveChanges();
-                            dbMain.Commit();
+                            transaction.Commit();
                             TempData["msg"] = "ok";
                             // Edits return to the unit's own schedule list, while new entries and
                             // failures fall through to the unit list below.

@@ -42,7 +42,7 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var dbMain = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (ModelLink.ID == 0)
                         {
@@ -92,7 +92,7 @@ namespace admin.elravel.gov.vn.Controllers
                         // The "ok" flag is set before Commit; if Commit throws, the catch block
                         // replaces it with "err".
                         TempData["msg"] = "ok";
-                        dbMain.Commit();
+                        transaction.Commit();
                     }
                 }
                 else
@@ -119,7 +119,7 @@ namespace admin.elravel.gov.vn.Controllers
         {
             if (link_id != null)
             {
-                using (var dbMain = db.Database.BeginTransaction())
+                using (var transaction = db.Database.BeginTransaction())
                 {
                     var lkn = db.LINK_CONFIG.Where(p => p.ID == link_id).FirstOrDefault();
                     if (lkn.ACTIVE == true)
@@ -130,7 +130,7 @@ namespace admin.elravel.gov.vn.Controllers
                         lkn.ACTIVE = true;
                     }
                     db.SaveChanges();
-                    dbMain.Commit();
+                    transaction.Commit();
                     TempData["msg"] = "ok";
                 }
             }

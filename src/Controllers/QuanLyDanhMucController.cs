@@ -44,7 +44,7 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var contextAP = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (mcat.ID == 0)
                         {
@@ -75,7 +75,7 @@ namespace admin.elravel.gov.vn.Controllers
                             }
                             db.CATEGORIES.Add(category);
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         else
                         {
@@ -107,7 +107,7 @@ namespace admin.elravel.gov.vn.Controllers
                             }
 
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         TempData["msg"] = "ok";
                         return Redirect("/QuanLyDanhMuc/Index");
@@ -130,7 +130,7 @@ namespace admin.elravel.gov.vn.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult UpstatusCat(int? cat_id)
         {
-            using (var contextAP = db.Database.BeginTransaction())
+            using (var transaction = db.Database.BeginTransaction())
             {
                 if (cat_id != 0 && cat_id != null)
                 {
@@ -144,7 +144,7 @@ namespace admin.elravel.gov.vn.Controllers
                         catModel.STATUS_ID = 1;
                     }
                     db.SaveChanges();
-                    contextAP.Commit();
+                    transaction.Commit();
                 }
                 TempData["msg"] = "ok";
                 return Redirect("/QuanLyDanhMuc/Index");
@@ -182,7 +182,7 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var contextAP = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (mmenu.ID == 0)
                         {
@@ -202,7 +202,7 @@ namespace admin.elravel.gov.vn.Controllers
                             }
                             db.CONFIG_MENU.Add(menu);
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         else
                         {
@@ -222,7 +222,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 menuModelDel.DISPLAY_FOOTER = 0;
                             }
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         TempData["msg"] = "ok";
                         return Redirect("/QuanLyDanhMuc/Menu");
@@ -246,7 +246,7 @@ namespace admin.elravel.gov.vn.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult UpstatusMenu(int? mnu_id)
         {
-            using (var contextAP = db.Database.BeginTransaction())
+            using (var transaction = db.Database.BeginTransaction())
             {
                 if (mnu_id != 0 && mnu_id != null)
                 {
@@ -260,7 +260,7 @@ namespace admin.elravel.gov.vn.Controllers
                         menuModel.STATUS_ID = 11;
                     }
                     db.SaveChanges();
-                    contextAP.Commit();
+                    transaction.Commit();
                 }
             }
             TempData["msg"] = "ok";
@@ -293,21 +293,21 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var contextAP = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (mlvTrail.ID == 0)
                         {
                             level.NAME_LEVEL = mlvTrail.NAME_LEVEL;
                             db.LEVEL_TRIAL.Add(level);
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         else
                         {
                             LEVEL_TRIAL levelModelDel = db.LEVEL_TRIAL.Find(mlvTrail.ID);
                             levelModelDel.NAME_LEVEL = mlvTrail.NAME_LEVEL;
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         TempData["msg"] = "ok";
                         return Redirect("/QuanLyDanhMuc/Capxetxu");
@@ -352,21 +352,21 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var contextAP = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (mDcmtp.ID == 0)
                         {
                             document_Type.NAME = mDcmtp.NAME;
                             db.DOCUMENT_TYPE.Add(document_Type);
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         else
                         {
                             DOCUMENT_TYPE document_TypeDel = db.DOCUMENT_TYPE.Find(mDcmtp.ID);
                             document_TypeDel.NAME = mDcmtp.NAME;
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         TempData["msg"] = "ok";
                         return Redirect("/QuanLyDanhMuc/Loaitailieu");
@@ -411,7 +411,7 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var contextAP = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (mDv.ID == 0)
                         {
@@ -419,7 +419,7 @@ namespace admin.elravel.gov.vn.Controllers
                             dEPENDENT_UNITS.DISTRICT = mDv.DISTRICT;
                             db.DEPENDENT_UNITS.Add(dEPENDENT_UNITS);
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         else
                         {
@@ -427,7 +427,7 @@ namespace admin.elravel.gov.vn.Controllers
                             dEPENDENT_UNITSDel.NAME = mDv.NAME;
                             dEPENDENT_UNITSDel.DISTRICT = mDv.DISTRICT;
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         TempData["msg"] = "ok";
                         return Redirect("/QuanLyDanhMuc/Donvi");
@@ -472,7 +472,7 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    using (var contextAP = db.Database.BeginTransaction())
+                    using (var transaction = db.Database.BeginTransaction())
                     {
                         if (mLch.ID == 0)
                         {
@@ -480,7 +480,7 @@ namespace admin.elravel.gov.vn.Controllers
                             answer_Type.DESCRIPTION = mLch.DESCRIPTION;
                             db.ANSWER_TYPE.Add(answer_Type);
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         else
                         {
@@ -488,7 +488,7 @@ namespace admin.elravel.gov.vn.Controllers
                             loaicauMod.NAME = mLch.NAME;
                             loaicauMod.DESCRIPTION = mLch.DESCRIPTION;
                             db.SaveChanges();
-                            contextAP.Commit();
+                            transaction.Commit();
                         }
                         TempData["msg"] = "ok";
                         return Redirect("/QuanLyDanhMuc/Loaicauhoi");
