@@ -79,31 +79,31 @@ namespace admin.elravel.gov.vn.Controllers
                         }
                         else
                         {
-                            CATEGORy categoryModelDel = db.CATEGORIES.Find(mcat.ID);
-                            categoryModelDel.MENU_ID = mcat.MENU_ID;
-                            categoryModelDel.CAT_NUMBER = mcat.CAT_NUMBER;
-                            categoryModelDel.CAT_NAME = mcat.CAT_NAME;
-                            categoryModelDel.CAT_TYPE = mcat.CAT_TYPE;
-                            categoryModelDel.DESCRTIPTION = mcat.DESCRTIPTION;
-                            categoryModelDel.CAT_LVL1 = mcat.CAT_LVL1;
-                            categoryModelDel.URL_TITLE = mcat.URL_TITLE;
-                            categoryModelDel.ICON_CSS = mcat.ICON_CSS;
+                            CATEGORy categoryModelEdit = db.CATEGORIES.Find(mcat.ID);
+                            categoryModelEdit.MENU_ID = mcat.MENU_ID;
+                            categoryModelEdit.CAT_NUMBER = mcat.CAT_NUMBER;
+                            categoryModelEdit.CAT_NAME = mcat.CAT_NAME;
+                            categoryModelEdit.CAT_TYPE = mcat.CAT_TYPE;
+                            categoryModelEdit.DESCRTIPTION = mcat.DESCRTIPTION;
+                            categoryModelEdit.CAT_LVL1 = mcat.CAT_LVL1;
+                            categoryModelEdit.URL_TITLE = mcat.URL_TITLE;
+                            categoryModelEdit.ICON_CSS = mcat.ICON_CSS;
                             if (mcat.STATUS_ID == true)
                             {
-                                categoryModelDel.STATUS_ID = 1;
+                                categoryModelEdit.STATUS_ID = 1;
                             }
                             else
                             {
-                                categoryModelDel.STATUS_ID =  0;
+                                categoryModelEdit.STATUS_ID =  0;
                             }
-                            categoryModelDel.STT = int.Parse(mcat.CAT_NUMBER);
+                            categoryModelEdit.STT = int.Parse(mcat.CAT_NUMBER);
                             if (mcat.DISPLAY_HOME == true)
                             {
-                                categoryModelDel.DISPLAY_HOME = 1;
+                                categoryModelEdit.DISPLAY_HOME = 1;
                             }
                             else
                             {
-                                categoryModelDel.DISPLAY_HOME = 0;
+                                categoryModelEdit.DISPLAY_HOME = 0;
                             }
 
                             db.SaveChanges();
@@ -206,20 +206,20 @@ namespace admin.elravel.gov.vn.Controllers
                         }
                         else
                         {
-                            CONFIG_MENU menuModelDel = db.CONFIG_MENU.Find(mmenu.ID);
-                            menuModelDel.PARENT_ID = mmenu.PARENT_ID;
-                            menuModelDel.MENU_NAME = mmenu.MENU_NAME;
-                            menuModelDel.ICON_CSS = mmenu.ICON_CSS;
-                            menuModelDel.URL = mmenu.URL;
-                            menuModelDel.STATUS_ID = mmenu.STATUS_ID;
-                            menuModelDel.STT = mmenu.STT;
+                            CONFIG_MENU menuModelEdit = db.CONFIG_MENU.Find(mmenu.ID);
+                            menuModelEdit.PARENT_ID = mmenu.PARENT_ID;
+                            menuModelEdit.MENU_NAME = mmenu.MENU_NAME;
+                            menuModelEdit.ICON_CSS = mmenu.ICON_CSS;
+                            menuModelEdit.URL = mmenu.URL;
+                            menuModelEdit.STATUS_ID = mmenu.STATUS_ID;
+                            menuModelEdit.STT = mmenu.STT;
                             if (mmenu.DISPLAY_FOOTER == true)
                             {
-                                menuModelDel.DISPLAY_FOOTER = 1;
+                                menuModelEdit.DISPLAY_FOOTER = 1;
                             }
                             else
                             {
-                                menuModelDel.DISPLAY_FOOTER = 0;
+                                menuModelEdit.DISPLAY_FOOTER = 0;
                             }
                             db.SaveChanges();
                             transaction.Commit();
@@ -304,8 +304,8 @@ namespace admin.elravel.gov.vn.Controllers
                         }
                         else
                         {
-                            LEVEL_TRIAL levelModelDel = db.LEVEL_TRIAL.Find(mlvTrail.ID);
-                            levelModelDel.NAME_LEVEL = mlvTrail.NAME_LEVEL;
+                            LEVEL_TRIAL levelModelEdit = db.LEVEL_TRIAL.Find(mlvTrail.ID);
+                            levelModelEdit.NAME_LEVEL = mlvTrail.NAME_LEVEL;
                             db.SaveChanges();
                             transaction.Commit();
                         }
@@ -363,8 +363,8 @@ namespace admin.elravel.gov.vn.Controllers
                         }
                         else
                         {
-                            DOCUMENT_TYPE document_TypeDel = db.DOCUMENT_TYPE.Find(mDcmtp.ID);
-                            document_TypeDel.NAME = mDcmtp.NAME;
+                            DOCUMENT_TYPE document_TypeEdit = db.DOCUMENT_TYPE.Find(mDcmtp.ID);
+                            document_TypeEdit.NAME = mDcmtp.NAME;
                             db.SaveChanges();
                             transaction.Commit();
                         }
@@ -423,9 +423,9 @@ namespace admin.elravel.gov.vn.Controllers
                         }
                         else
                         {
-                            DEPENDENT_UNITS dEPENDENT_UNITSDel = db.DEPENDENT_UNITS.Find(mDv.ID);
-                            dEPENDENT_UNITSDel.NAME = mDv.NAME;
-                            dEPENDENT_UNITSDel.DISTRICT = mDv.DISTRICT;
+                            DEPENDENT_UNITS dEPENDENT_UNITSEdit = db.DEPENDENT_UNITS.Find(mDv.ID);
+                            dEPENDENT_UNITSEdit.NAME = mDv.NAME;
+                            dEPENDENT_UNITSEdit.DISTRICT = mDv.DISTRICT;
                             db.SaveChanges();
                             transaction.Commit();
                         }
