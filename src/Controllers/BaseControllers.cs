@@ -53,9 +53,9 @@ namespace admin.elravel.gov.vn.Controllers
             }
             if (token != "")
             {
-                var user = db.USER_TOKEN.Where(p => p.TOKEN == token).FirstOrDefault();
+                var userToken = db.USER_TOKEN.Where(p => p.TOKEN == token).FirstOrDefault();
                 List<MenuAdmin> listmenu = new List<MenuAdmin>();
-                List<USER_RIGHTS> rights = user == null ? new List<USER_RIGHTS>() : db.USER_RIGHTS.Include(d => d.ADMISSION).Where(p => p.USERS_ID == user.ID_USERS_RIGHTS && p.ACTIVER == 1 && p.ADMISSION.STATUS_ID != 0).OrderBy(p => p.ADMINSSION_ID).ToList();
+                List<USER_RIGHTS> rights = userToken == null ? new List<USER_RIGHTS>() : db.USER_RIGHTS.Include(d => d.ADMISSION).Where(p => p.USERS_ID == userToken.ID_USERS_RIGHTS && p.ACTIVER == 1 && p.ADMISSION.STATUS_ID != 0).OrderBy(p => p.ADMINSSION_ID).ToList();
                 foreach (var item in rights)
                 {
                     MenuAdmin mna = new MenuAdmin();
@@ -101,9 +101,9 @@ namespace admin.elravel.gov.vn.Controllers
                         }
                     }
                 }
-                if (user != null)
+                if (userToken != null)
                 {
-                    if (user.EXPIRED < DateTime.Now)
+                    if (userToken.EXPIRED < DateTime.Now)
                     {
                         ModelState.AddModelError("NotAuth", "Không thể xác thực tài khoản");
                         Response.StatusCode = 403;
@@ -111,11 +111,11 @@ namespace admin.elravel.gov.vn.Controllers
                     }
                     else
                     {
-                        user.UPDATED = DateTime.Now;
-                        user.EXPIRED = DateTime.Now.AddMinutes(30);
+                        userToken.UPDATED = DateTime.Now;
+                        userToken.EXPIRED = DateTime.Now.AddMinutes(30);
                         db.SaveChanges();
                         //add thông tin người dùng
-                        _user = db.USERS.Where(p => p.ID == user.ID_USERS_RIGHTS).FirstOrDefault();
+                        _user = db.USERS.Where(p => p.ID == userToken.ID_USERS_RIGHTS).FirstOrDefault();
                         _userprofile = db.USER_PROFILE.Where(p => p.USER_ID == _user.ID).FirstOrDefault();
 
                         ViewBag.Menu = listmenu;
@@ -159,7 +159,7 @@ namespace admin.elravel.gov.vn.Controllers
         /// <summary>
         /// Hàm dùng convert chuỗi utf8 sang ascii
         /// </summary>
-        public string convert_uft8_to_ascii(string str)
+        public string convert_utf8_to_ascii(string str)
         {
             string temp = str.Trim();
             temp = Replace(temp, @"-|""|'|,|;|+|!|@|#|$|%|^|&|*|(|)|?|<|>|.|:", "");
@@ -203,13 +203,13 @@ namespace admin.elravel.gov.vn.Controllers
                 {
                     if (file != null && file.ContentLength > 0)
                     {
-                        var fileName = Path.GetExtension(file.FileName).ToLower();
-                        if (server_script_extensions.Contains(fileName)) return null;
-                        var filearpath = DateTime.Now.Ticks.ToString();
+                        var extension = Path.GetExtension(file.FileName).ToLower();
+                        if (server_script_extensions.Contains(extension)) return null;
+                        var fileName = DateTime.Now.Ticks.ToString();
                         var path_folder = upload_to;
                         path_folder += DateTime.Now.ToString("yyyyMMdd/");
                         string pathFolder = Server.MapPath("~" + path_folder);
-                        var path = Path.Combine(pathFolder, filearpath + fileName);
+                        var path = Path.Combine(pathFolder, fileName + extension);
                         try
                         {
                             if (!Directory.Exists(pathFolder))
@@ -217,7 +217,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 Directory.CreateDirectory(pathFolder);
                             }
                             file.SaveAs(path);
-                            return path_folder + filearpath + fileName;
+                            return path_folder + fileName + extension;
                         }
                         catch (Exception ex)
                         {

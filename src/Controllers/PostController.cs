@@ -117,7 +117,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 int id_post_new = (int)post.ID;
 
                                 POST pnew = db.POSTS.Find(id_post_new);
-                                string url = convert_uft8_to_ascii(mPost.HEADING_LVL1);
+                                string url = convert_utf8_to_ascii(mPost.HEADING_LVL1);
                                 url = url + "-" + id_post_new + ".html";
 
                                 int? cat_lvl = db.CATEGORIES.Find(mPost.CATEGORY_ID).CAT_LVL1;

@@ -142,7 +142,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 db.SaveChanges();
                                 //update url
                                 int ID_TTHC = ttc.ID;
-                                var part1 = convert_uft8_to_ascii(nThuTuc.TEN_THU_TUC);
+                                var part1 = convert_utf8_to_ascii(nThuTuc.TEN_THU_TUC);
                                 var part2 = ID_TTHC + ".html";
                                 THU_TUC_HANH_CHINH ttc2 = db.THU_TUC_HANH_CHINH.Find(ID_TTHC);
                                 // Example: a procedure with ID 42 whose name converts to
@@ -182,7 +182,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 ttc.CO_QUAN_PHOI_HOP = nThuTuc.CO_QUAN_PHOI_HOP;
                                 ttc.YEU_CAU_DIEU_KIEN = nThuTuc.YEU_CAU_DIEU_KIEN;
                                 //update url
-                                var part1 = convert_uft8_to_ascii(nThuTuc.TEN_THU_TUC);
+                                var part1 = convert_utf8_to_ascii(nThuTuc.TEN_THU_TUC);
                                 var part2 = nThuTuc.ID + ".html";
                                 // The address is rebuilt on every save, so renaming a procedure
                                 // changes its public address.
