@@ -28,8 +28,7 @@ namespace admin.elravel.gov.vn.Controllers
 
         public PartialViewResult ChangerAnw(int? anw_id)
         {
-           List<ANSWER_TYPE> ds_loai = db.ANSWER_TYPE.OrderBy(a => a.ID).ToList();
-            ViewBag.AnswerType = ds_loai;
+            ViewBag.AnswerType = db.ANSWER_TYPE.OrderBy(a => a.ID).ToList();
             if (anw_id != null)
             {
                 ANSWER model = db.ANSWERs.Where(a => a.ID == anw_id).FirstOrDefault();
@@ -37,8 +36,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                ANSWER model = new ANSWER();
-                return PartialView(model);
+                return PartialView(new ANSWER());
             }
         }
 

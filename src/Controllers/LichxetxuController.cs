@@ -33,8 +33,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                var dr = new TRAIL_CALENDAR();
-                return PartialView(dr);
+                return PartialView(new TRAIL_CALENDAR());
             }
         }
         [HttpPost]

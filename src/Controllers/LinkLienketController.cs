@@ -30,8 +30,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                var dr = new LINK_CONFIG();
-                return PartialView(dr);
+                return PartialView(new LINK_CONFIG());
             }
         }
         [HttpPost]

@@ -56,8 +56,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                POST pedit = new POST();
-                return View(pedit);
+                return View(new POST());
             }
         }
 

@@ -31,8 +31,7 @@ namespace admin.elravel.gov.vn.Controllers
                 CATEGORy category = db.CATEGORIES.Where(p => p.ID == cat_id).FirstOrDefault();
                 return View(category);
             }
-            CATEGORy category1 = new CATEGORy();
-            return View(category1);
+            return View(new CATEGORy());
         }
 
         [HttpPost]
@@ -169,8 +168,7 @@ namespace admin.elravel.gov.vn.Controllers
                 CONFIG_MENU menu = db.CONFIG_MENU.Where(p => p.ID == mnu_id).FirstOrDefault();
                 return View(menu);
             }
-            CONFIG_MENU menu1 = new CONFIG_MENU();
-            return View(menu1);
+            return View(new CONFIG_MENU());
         }
 
         [HttpPost]
@@ -280,8 +278,7 @@ namespace admin.elravel.gov.vn.Controllers
                 LEVEL_TRIAL level = db.LEVEL_TRIAL.Where(p => p.ID == cxx_id).FirstOrDefault();
                 return View(level);
             }
-            LEVEL_TRIAL level1 = new LEVEL_TRIAL();
-            return View(level1);
+            return View(new LEVEL_TRIAL());
         }
 
         [HttpPost]
@@ -339,8 +336,7 @@ namespace admin.elravel.gov.vn.Controllers
                 DOCUMENT_TYPE document_Type = db.DOCUMENT_TYPE.Find(doctype_id);
                 return View(document_Type);
             }
-            DOCUMENT_TYPE document_Type1 = new DOCUMENT_TYPE();
-            return View(document_Type1);
+            return View(new DOCUMENT_TYPE());
         }
 
         [HttpPost]
@@ -398,8 +394,7 @@ namespace admin.elravel.gov.vn.Controllers
                 DEPENDENT_UNITS dEPENDENT_UNITS = db.DEPENDENT_UNITS.Where(p => p.ID == dv_id).FirstOrDefault();
                 return View(dEPENDENT_UNITS);
             }
-            DEPENDENT_UNITS dEPENDENT_UNITS1 = new DEPENDENT_UNITS();
-            return View(dEPENDENT_UNITS1);
+            return View(new DEPENDENT_UNITS());
         }
 
         [HttpPost]
@@ -459,8 +454,7 @@ namespace admin.elravel.gov.vn.Controllers
                 ANSWER_TYPE answer_Type = db.ANSWER_TYPE.Where(p => p.ID == lch_id).FirstOrDefault();
                 return View(answer_Type);
             }
-            ANSWER_TYPE answer_Type1 = new ANSWER_TYPE();
-            return View(answer_Type1);
+            return View(new ANSWER_TYPE());
         }
 
         [HttpPost]

@@ -24,8 +24,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                USER_PROFILE u = new USER_PROFILE();
-                return View(u);
+                return View(new USER_PROFILE());
             }
         }
         [HttpPost]
@@ -92,8 +91,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                USER u = new USER();
-                return View(u);
+                return View(new USER());
             }
         }
         [HttpPost]

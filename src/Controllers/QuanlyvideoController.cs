@@ -25,8 +25,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                CONFIG_VIDEO model = new CONFIG_VIDEO();
-                return PartialView(model);
+                return PartialView(new CONFIG_VIDEO());
             }
 
         }

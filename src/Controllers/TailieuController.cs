@@ -32,11 +32,9 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                DOCUMENT model = new DOCUMENT();
                 ViewBag.Document_Type = db.DOCUMENT_TYPE.Where(p=>p.ID==dc_tp_id).FirstOrDefault();
-                FILE_ATTACH file = new FILE_ATTACH();
-                ViewBag.File = file;
-                return View(model);
+                ViewBag.File = new FILE_ATTACH();
+                return View(new DOCUMENT());
             }
         }
 

@@ -73,8 +73,7 @@ namespace admin.elravel.gov.vn.Controllers
             }
             else
             {
-                THU_TUC_HANH_CHINH ttc = new THU_TUC_HANH_CHINH();
-                return View(ttc);
+                return View(new THU_TUC_HANH_CHINH());
             }
         }
         public ActionResult ThemTaiLieu(int? thu_tuc_id)
