@@ -28,8 +28,8 @@ namespace admin.elravel.gov.vn.Controllers
             // other id loads that row.
             if (lxx_id != 0 && lxx_id != null)
             {
-                var dr = db.TRAIL_CALENDAR.Where(p => p.ID == lxx_id).FirstOrDefault();
-                return PartialView(dr);
+                var entry = db.TRAIL_CALENDAR.Where(p => p.ID == lxx_id).FirstOrDefault();
+                return PartialView(entry);
             }
             else
             {

@@ -25,8 +25,8 @@ namespace admin.elravel.gov.vn.Controllers
             // edit.
             if (link_id != 0 && link_id != null)
             {
-                var list = db.LINK_CONFIG.Where(p => p.ID == link_id).FirstOrDefault();
-                return PartialView(list);
+                var link = db.LINK_CONFIG.Where(p => p.ID == link_id).FirstOrDefault();
+                return PartialView(link);
             }
             else
             {

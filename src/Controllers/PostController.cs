@@ -51,8 +51,8 @@ namespace admin.elravel.gov.vn.Controllers
             ViewBag.Author = db.USER_PROFILE.OrderBy(a => a.ID).ToList();
             if (post_id != null)
             {
-                POST pnew = db.POSTS.Where(p => p.ID == post_id).FirstOrDefault();
-                return View(pnew);
+                POST post = db.POSTS.Where(p => p.ID == post_id).FirstOrDefault();
+                return View(post);
             }
             else
             {
@@ -130,8 +130,7 @@ namespace admin.elravel.gov.vn.Controllers
                                 // upload file
                                 if (uploadFile[0] != null)
                                 {
-                                    string hostName = "";
-                                    hostName = System.Net.Dns.GetHostName();
+                                    string hostName = System.Net.Dns.GetHostName();
                                     System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
@@ -193,8 +192,7 @@ namespace admin.elravel.gov.vn.Controllers
                                     // remove file cũ
                                     db.FILE_ATTACH.RemoveRange(db.FILE_ATTACH.Where(f => f.ID_POST == mPost.ID && f.KEY == 1).ToList());
                                     // uplaod file mới
-                                    string hostName = "";
-                                    hostName = System.Net.Dns.GetHostName();
+                                    string hostName = System.Net.Dns.GetHostName();
                                     System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
@@ -266,9 +264,9 @@ namespace admin.elravel.gov.vn.Controllers
         }
         public ActionResult ViewPost(int? post_id)
         {
-            POST pnew = db.POSTS.Where(p => p.ID == post_id).FirstOrDefault();
+            POST post = db.POSTS.Where(p => p.ID == post_id).FirstOrDefault();
             TempData["Role"] = _user.ROLE;
-            return View(pnew);
+            return View(post);
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
@@ -308,16 +306,16 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 try
                 {
-                    POST pnew = db.POSTS.Find(post_id);
-                    if (_user.ROLE == 1 || _userprofile.ID == pnew.ID_AUTHOR)
+                    POST post = db.POSTS.Find(post_id);
+                    if (_user.ROLE == 1 || _userprofile.ID == post.ID_AUTHOR)
                     {
-                        if (pnew.STATUS_ID != 4)
+                        if (post.STATUS_ID != 4)
                         {
-                            pnew.STATUS_ID = 4;
+                            post.STATUS_ID = 4;
                         }
                         else
                         {
-                            pnew.STATUS_ID = 5;
+                            post.STATUS_ID = 5;
                         }
                         db.SaveChanges();
                         transaction.Commit();
@@ -349,8 +347,8 @@ namespace admin.elravel.gov.vn.Controllers
 
         public PartialViewResult PostTag(int? post_id)
         {
-            POST cc = db.POSTS.Find(post_id);
-            var pd = db.POSTS.Where(p => p.CATEGORY_ID == cc.CATEGORY_ID).OrderByDescending(p => p.POST_DATE).Select(p => new MngTagPost
+            POST post = db.POSTS.Find(post_id);
+            var pd = db.POSTS.Where(p => p.CATEGORY_ID == post.CATEGORY_ID).OrderByDescending(p => p.POST_DATE).Select(p => new MngTagPost
             {
                 POST_ID = (int)p.ID,
                 AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
@@ -358,7 +356,7 @@ namespace admin.elravel.gov.vn.Controllers
                 COUNT_TAG = db.TAGS.Where(t => t.ID_POST == (long?)p.ID).ToList().Count,
                 POST_HEADING_LVL1 = p.HEADING_LVL1
             }).ToList();
-            ViewBag.Tag = db.TAGS.Where(p => p.ID_POST == cc.ID).ToList();
+            ViewBag.Tag = db.TAGS.Where(p => p.ID_POST == post.ID).ToList();
             TempData["ID_POST"] = post_id;
             return PartialView(pd);
         }

@@ -105,7 +105,7 @@ namespace admin.elravel.gov.vn.Controllers
                 {
                     using (var trans = this.db.Database.BeginTransaction())
                     {
-                        USER_PROFILE userNumber = this.db.USER_PROFILE.Find(mUs.PARENT_ID);
+                        USER_PROFILE userProfile = this.db.USER_PROFILE.Find(mUs.PARENT_ID);
                         if (mUs.ID == 0)
                         {
                             u.USER_NUMBER = db.USERS.Max(p => p.USER_NUMBER) + 1;
@@ -116,12 +116,11 @@ namespace admin.elravel.gov.vn.Controllers
                             u.ROLE = mUs.ROLE;
                             u.PARENT_ID = mUs.PARENT_ID;
                             u.USER_TYPE = 1;
-                            u.FULLNAME = userNumber.NAME;
+                            u.FULLNAME = userProfile.NAME;
                             u.DEPENDENT_UNITS_ID = mUs.DEPENDENT_UNITS_ID;
                             this.db.USERS.Add(u);
                             this.db.SaveChanges();
-                            int id = (int)u.ID;
-                            this.db.USER_PROFILE.Find(mUs.PARENT_ID).USER_ID = id;
+                            this.db.USER_PROFILE.Find(mUs.PARENT_ID).USER_ID = u.ID;
                             this.db.SaveChanges();
                             trans.Commit();
                             TempData["msg"] = "userok";
@@ -133,7 +132,7 @@ namespace admin.elravel.gov.vn.Controllers
                             update.EMAIL = mUs.EMAIL;
                             update.ROLE = mUs.ROLE;
                             update.PARENT_ID = mUs.PARENT_ID;
-                            update.FULLNAME = userNumber.NAME;
+                            update.FULLNAME = userProfile.NAME;
                             update.DEPENDENT_UNITS_ID = mUs.DEPENDENT_UNITS_ID;
                             this.db.SaveChanges();
                             trans.Commit();

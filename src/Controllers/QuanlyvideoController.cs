@@ -96,8 +96,8 @@ namespace admin.elravel.gov.vn.Controllers
                         model.STATUS_ID = 13;
                         db.SaveChanges();
 
-                        var findling= db.CONFIG_VIDEO.OrderBy(p => p.ID).FirstOrDefault();
-                        findling.STATUS_ID = 12;
+                        var firstVideo = db.CONFIG_VIDEO.OrderBy(p => p.ID).FirstOrDefault();
+                        firstVideo.STATUS_ID = 12;
                         db.SaveChanges();
                     }
                     else

@@ -227,12 +227,11 @@ namespace admin.elravel.gov.vn.Controllers
                             // uploaded, even when later slots hold files.
                             if (uploadFile[0] != null)
                             {
-                                var getHostEntry = "";
                                 // Upload rows record the server's own host name and the first
                                 // address it resolves to, not the client's address; the lookup
                                 // runs once per request, before the file loop.
-                                getHostEntry = Dns.GetHostName();
-                                IPHostEntry hostInfo = Dns.GetHostEntry(getHostEntry);
+                                var hostName = Dns.GetHostName();
+                                IPHostEntry hostInfo = Dns.GetHostEntry(hostName);
                                 foreach (var file in uploadFile)
                                 {
                                     // Each pass of the loop saves the file being iterated.
@@ -243,7 +242,7 @@ namespace admin.elravel.gov.vn.Controllers
                                     file_tthcn.TYPE_FILE = file.ContentType;
                                     file_tthcn.FILE_SIZE = file.ContentLength;
                                     file_tthcn.DOWNLOAD_COUNT = 0;
-                                    file_tthcn.IP_ADDRESS = hostInfo.AddressList[0].ToString() + "(" + getHostEntry + ")";
+                                    file_tthcn.IP_ADDRESS = hostInfo.AddressList[0].ToString() + "(" + hostName + ")";
 
                                     db.FILE_THU_TUC.Add(file_tthcn);
                                     // SaveChanges runs first so that file_tthcn.ID holds the key
