@@ -339,7 +339,7 @@ namespace admin.elravel.gov.vn.Controllers
                 POST_ID = (int)p.ID,
                 AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                 CATEGORY_ID = (int)p.CATEGORY_ID,
-                COUNT_TAG = db.TAGS.Where(t => t.ID_POST == (long?)p.ID).ToList().Count,
+                COUNT_TAG = db.TAGS.Where(t => t.ID_POST == p.ID).ToList().Count,
                 POST_HEADING_LVL1 = p.HEADING_LVL1
             }).ToList();
             return View(pd);
@@ -353,7 +353,7 @@ namespace admin.elravel.gov.vn.Controllers
                 POST_ID = (int)p.ID,
                 AUTHOR = db.USER_PROFILE.Where(u => u.ID == p.ID_AUTHOR).FirstOrDefault().NAME,
                 CATEGORY_ID = (int)p.CATEGORY_ID,
-                COUNT_TAG = db.TAGS.Where(t => t.ID_POST == (long?)p.ID).ToList().Count,
+                COUNT_TAG = db.TAGS.Where(t => t.ID_POST == p.ID).ToList().Count,
                 POST_HEADING_LVL1 = p.HEADING_LVL1
             }).ToList();
             ViewBag.Tag = db.TAGS.Where(p => p.ID_POST == post.ID).ToList();
@@ -378,8 +378,8 @@ namespace admin.elravel.gov.vn.Controllers
                         foreach (int k in tag_post_id ?? new int[0])
                         {
                             TAG tag = new TAG();
-                            tag.ID_POST = (long?)post_id;
-                            tag.TAG_POST_ID = (long?)k;
+                            tag.ID_POST = post_id;
+                            tag.TAG_POST_ID = k;
                             tag.ORDER = i;
                             tag.TYPE_TAG_ID = 1;
                             db.TAGS.Add(tag);
