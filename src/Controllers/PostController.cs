@@ -130,8 +130,8 @@ namespace admin.elravel.gov.vn.Controllers
                                 // upload file
                                 if (uploadFile[0] != null)
                                 {
-                                    string hostName = System.Net.Dns.GetHostName();
-                                    System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
+                                    string hostName = Dns.GetHostName();
+                                    IPHostEntry ipEntry = Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
                                         string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/P" + DateTime.Now.ToString("yyyyMMddHHmmss") + "/", file);
@@ -192,8 +192,8 @@ namespace admin.elravel.gov.vn.Controllers
                                     // remove file cũ
                                     db.FILE_ATTACH.RemoveRange(db.FILE_ATTACH.Where(f => f.ID_POST == mPost.ID && f.KEY == 1).ToList());
                                     // uplaod file mới
-                                    string hostName = System.Net.Dns.GetHostName();
-                                    System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(hostName);
+                                    string hostName = Dns.GetHostName();
+                                    IPHostEntry ipEntry = Dns.GetHostEntry(hostName);
                                     foreach (HttpPostedFileBase file in uploadFile)
                                     {
                                         string filePathUploadFile = UploadFile("uploadFile", "/uploadfile/" + poldUpdate.POST_NUMBER + "/", file);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using admin.elravel.gov.vn.Models;
+using admin.elravel.gov.vn.Objects;
 
 namespace admin.elravel.gov.vn.Controllers
 {
@@ -29,7 +30,7 @@ namespace admin.elravel.gov.vn.Controllers
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
-        public ActionResult SaveUserprofile([Bind(Include = "ID, NAME ,ADDRESS ,EMAIL ,PHONE_NUMBER ,BIRTHDAY")] admin.elravel.gov.vn.Objects.ModelNhanvien mUsp)
+        public ActionResult SaveUserprofile([Bind(Include = "ID, NAME ,ADDRESS ,EMAIL ,PHONE_NUMBER ,BIRTHDAY")] ModelNhanvien mUsp)
         {
             USER_PROFILE m = new USER_PROFILE();
             try
@@ -96,7 +97,7 @@ namespace admin.elravel.gov.vn.Controllers
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
-        public ActionResult SaveUser([Bind(Include = ("ID, USERNAME, EMAIL, ROLE, PARENT_ID, DEPENDENT_UNITS_ID"))] admin.elravel.gov.vn.Objects.ModelUser mUs)
+        public ActionResult SaveUser([Bind(Include = ("ID, USERNAME, EMAIL, ROLE, PARENT_ID, DEPENDENT_UNITS_ID"))] ModelUser mUs)
         {
             USER u = new USER();
             try
@@ -185,17 +186,17 @@ namespace admin.elravel.gov.vn.Controllers
             {
                 if (us_id != 0)
                 {
-                    List<admin.elravel.gov.vn.Objects.MenuAdmin> menu = db.ADMISSIONs.Where(p => p.PARENT_ID == 0).OrderBy(p => p.ID).ToList().Select(p => new admin.elravel.gov.vn.Objects.MenuAdmin()
+                    List<MenuAdmin> menu = db.ADMISSIONs.Where(p => p.PARENT_ID == 0).OrderBy(p => p.ID).ToList().Select(p => new MenuAdmin()
                     {
                         Id = (int)p.ID,
                         Name = p.NAME,
                         Icon_css = p.ICON_CSS,
                         Url = p.URL
                     }).ToList();
-                    foreach (admin.elravel.gov.vn.Objects.MenuAdmin mnua in menu)
+                    foreach (MenuAdmin mnua in menu)
                     {
                         List<ADMISSION> adms = db.ADMISSIONs.Where(p => p.PARENT_ID == mnua.Id).ToList();
-                        mnua.Submenu = adms.Select(p => new admin.elravel.gov.vn.Objects.SubMenu()
+                        mnua.Submenu = adms.Select(p => new SubMenu()
                         {
                             Id = (int)p.ID,
                             Name = p.NAME,

@@ -213,7 +213,7 @@ namespace admin.elravel.gov.vn.Controllers
         [HttpPost]
         [ValidateAntiForgeryToken]
         [ValidateInput(false)]
-        public ActionResult LuuTaiLieu([Bind(Include = "ThuTucID, FileName, TAI_LIEU_ID")] Objects.FileThuTuc nfile, List<HttpPostedFileBase> uploadFile)
+        public ActionResult LuuTaiLieu([Bind(Include = "ThuTucID, FileName, TAI_LIEU_ID")] FileThuTuc nfile, List<HttpPostedFileBase> uploadFile)
         {
             try
             {
